@@ -1,0 +1,11 @@
+using UnityEngine;
+
+/// <summary>
+/// Has no members; only its presence on an object can matter.
+/// </summary>
+public class CTapped : MonoBehaviour
+{
+
+
+
+}
