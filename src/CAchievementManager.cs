@@ -387,6 +387,7 @@ public class CAchievementManager : MonoBehaviour
     /// <param name="pAchievement"></param>
     public void Action_PURCHASE(CAchievement pAchievement)
     {
+        WhichObjectPurchased(pAchievement);
     }
 
     public void Action_IS_TRUE(CAchievement pAchievement)

@@ -703,7 +703,7 @@ public class CAlbumControl : MonoBehaviour {
 
 	}
 	
-	public void SetIconTexture(CCard pCard, UITexture pTexture)
+	public void SetIconTexture(CCard pCard, UITexture pTexture = null)
 	{
 		if(pCard)
 		{

@@ -158,8 +158,8 @@ public class CBaseMarker : MonoBehaviour {
         }
         else
         {
-            // 8 is for the SPOT notes that represent the current track and alternate between h and v mode, default is MAIN
-            if (GameManager.Instance.GetTrackManager().m_Mode == CTrackManager.eMode.MAIN )
+            // 8 is for the SPOT notes that represent the current track and alternate between h and v mode, default is HORIZONTAL
+            if (GameManager.Instance.GetTrackManager().m_Mode == CTrackManager.eMode.HORIZONTAL )
             {
                 // get start and end positions
                 float fSpace = GameManager.Instance.GetTrackManager().m_HPosXFormRef[0].localPosition.y; // 0'th track

@@ -205,7 +205,7 @@ public class CCardManager : MonoBehaviour {
 		CStats.SetValue(eKey.COUNT_CardCopies, maxcardcpys);
 		if (maxcardsandachievement)
 		{
-			CStats.SetValue(eKey.BOOL_MaxCardsAndAchievement, false);
+			CStats.SetValue(eKey.BOOL_MaxCardsAndAchievement, true);
 		}
 	}
 	
@@ -684,6 +684,10 @@ public class CCardManager : MonoBehaviour {
 	
 	public void ResetStarterpackCardCounts()
 	{
+		foreach (CCard card in m_StarterPackCards)
+		{
+			card.m_Count = 0;
+		}
 	}
 	
 	public void StarterPackCards()

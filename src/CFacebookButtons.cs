@@ -41,7 +41,7 @@ public class CFacebookButtons : MonoBehaviour
 		if(CStats.GetValue(eKey.BOOL_FacebookLikedBettyBoop, false) == true)
 			DisableButton(m_LikeBettyBoop);
 
-		if(CStats.GetValue(eKey.BOOL_FacebookLikedMelvaRel, false) == true)
+		if(CStats.GetValue(eKey.BOOL_FacebookLikedFowlMoon, false) == true)
 			DisableButton(m_LikeMelvaRel);
 	}
 
@@ -82,7 +82,7 @@ public class CFacebookButtons : MonoBehaviour
 
 	public void LikeMelvaRel()
 	{
-		CSocialManager.Instance.FBLikeMelvaRel();
+		CSocialManager.Instance.FBLikeFowlMoon();
 	}
 
 	public void LikeBettyBoop()

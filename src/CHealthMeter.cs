@@ -119,6 +119,8 @@ public class CHealthMeter : MonoBehaviour
 		SetupDarkDoubleDamage();
 		
 		SetupDarkHealthChop();
+
+		SetupDarkComboPoison();
 		
 		
 		//cache off health!!

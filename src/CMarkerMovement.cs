@@ -167,12 +167,12 @@ public class CMarkerMovement : CBaseMarker
 	
 	void TimePositionNote()
 	{
-		// Track -1 follows the manager's mode: horizontal in COIN mode, vertical otherwise. Tracks
+		// Track -1 follows the manager's mode: horizontal in HORIZONTAL mode, vertical otherwise. Tracks
 		// 4 to 7 move vertically, and every other track moves horizontally.
 		switch (m_Track)
 		{
 			case -1:
-				if (GameManager.Instance.GetTrackManager().m_Mode == CTrackManager.eMode.COIN)
+				if (GameManager.Instance.GetTrackManager().m_Mode == CTrackManager.eMode.HORIZONTAL)
 				{
 					HorizontalPositioning();
 				}

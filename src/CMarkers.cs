@@ -6,6 +6,7 @@ using UnityEngine;
 /// </summary>
 public class CMarkers : CBaseMarker
 {
+	static class eState { public const int ZOOM_IN = 0, MOVING = 1, END_TRACK = 2; }
 	public float m_ZoomTimeInSeconds;
 	public float m_HoldTimeInSeconds;
 	// Use this for initialization

@@ -1,10 +1,11 @@
 using UnityEngine;
 using System.Collections;
-using CTrackSeqData;
+using static CTrackSeqData;
 using System.Collections.Generic;
 
 public class CSustainMarkerMovement : CBaseMarker
 {
+	static class eState { public const int TIME_POSITION_ITEM = 0, WAS_NOTE_TAPPED = 1; }
 	public float m_SustainTime = 0;
 	public Transform m_HeadMarker = null;
 	public Transform m_FillerMarker = null;

@@ -1,5 +1,5 @@
 using UnityEngine;
-using CTrackSeqData;
+using static CTrackSeqData;
 
 public class CTapZoneHandler : MonoBehaviour
 {
@@ -201,7 +201,7 @@ public class CTapZoneHandler : MonoBehaviour
 					
 					default:
 					{
-						if(m.m_SwipeDir == CBaseMarker.eSwipeDir.None)
+						if(m.m_SwipeDir == CBaseMarker.eSwipeDir.JustTap)
 						{	
 							m.m_bTapped = true;
 							m_MarkerNeedsSwipe = null;

@@ -1931,10 +1931,6 @@ public class CTrackManager : MonoBehaviour
 	{
 		switch(GameManager.Instance.GetState())
 		{
-		case GameManager.eGameState.GTAP:
-			break;
-		case GameManager.eGameState.MENUS:
-			break;
 		case GameManager.eGameState.GAMEPLAY:
 
 			if( GameManager.Instance.IsPaused() == false )

@@ -543,6 +543,11 @@ public class GameManager : MonoBehaviour
     //Public Interface *************************
     private void StartNewGame()
     {
+        //Play, score and save the level that was chosen..
+        if (m_LevelToLoad)
+        {
+            m_LevelBeingPlayed = m_LevelToLoad;
+        }
         if (Input.location.isEnabledByUser)
         {
             //Assign the GEO location for the server..

@@ -1,0 +1,22 @@
+// Stand-in for NGUI's TweenAlpha: tweens the alpha of the widget (or else the panel) on its object.
+using UnityEngine;
+
+public class TweenAlpha : UITweener
+{
+	public float from = 1f;
+	public float to = 1f;
+
+	protected override void OnUpdate(float factor)
+	{
+		float alpha = Mathf.Lerp(from, to, factor);
+		UIWidget widget = GetComponent<UIWidget>();
+		if (widget)
+		{
+			widget.alpha = alpha;
+			return;
+		}
+		UIPanel panel = GetComponent<UIPanel>();
+		if (panel)
+			panel.alpha = alpha;
+	}
+}

@@ -1,0 +1,14 @@
+// Stand-in for NGUI's UILabel: a widget showing a line of text.
+public class UILabel : UIWidget
+{
+	string m_Text = "";
+
+	/// <summary>
+	/// The text shown; null is kept as an empty string.
+	/// </summary>
+	public string text
+	{
+		get { return m_Text; }
+		set { m_Text = value ?? ""; MarkAsChanged(); }
+	}
+}
