@@ -37,6 +37,11 @@ public partial class Scene
 		BuildPlay();
 		BuildDesigner();
 		BuildManagers();
+		BuildAchievements();
+		BuildCards();
+		BuildStore();
+		BuildOnline();
+		BuildWidgets();
 
 		foreach (GameObject root in m_Roots)
 		{

@@ -30,29 +30,18 @@ public partial class Scene
 	static readonly string[] s_DifficultyNames = { "EASY", "NORMAL", "HARD", "INSANE" };
 
 	/// <summary>
-	/// The data folder: the nearest data/ with a tracks/ folder above the working folder or the
-	/// program.
+	/// The data folder (the engine's Application.dataPath: GAME_DATA_DIR, or the nearest data/
+	/// above the working folder or the program).
 	/// </summary>
 	public static string DataFolder()
 	{
-		foreach (string start in new[] { Directory.GetCurrentDirectory(), AppContext.BaseDirectory })
-		{
-			for (DirectoryInfo dir = new DirectoryInfo(start); dir != null; dir = dir.Parent)
-			{
-				string data = Path.Combine(dir.FullName, "data");
-				if (Directory.Exists(Path.Combine(data, "tracks")))
-				{
-					return data;
-				}
-			}
-		}
-		return Path.GetFullPath("data");
+		return Application.dataPath;
 	}
 
 	void BuildAssets()
 	{
 		// Health tuning, one per difficulty in enum order: easy forgives many misses
-		float[] miss = { 0.05f, 0.1f, 0.15f, 0.25f };
+		float[] miss = { 0.01f, 0.05f, 0.1f, 0.2f };
 		m_Difficulties = new CDifficultySetting[4];
 		for (int d = 0; d < 4; d++)
 		{
@@ -364,7 +353,8 @@ public partial class Scene
 		game.m_AllLevels = m_Levels.ToArray();
 		game.m_LevelDetails = m_Levels.ToArray();
 		game.m_ScreensInitState = new[] { m_ScreenInit };
-		game.m_ScreensBootSequenceState = new[] { m_ScreenBoot };
+		// the menus' title bar shows from the boot screen on
+		game.m_ScreensBootSequenceState = new[] { m_ScreenBoot, m_MenuHeader };
 		game.m_ScreensMainMenuState = new[] { m_ScreenMain, m_MenuHeader };
 		game.m_ScreensMainMenuStateDemo = new[] { m_ScreenMain, m_MenuHeader };
 		game.m_ScreensGameInitState = new[] { m_ScreenHud };

@@ -133,6 +133,7 @@ public class CSocialManager : MonoBehaviour
 	
 	public void Initialize()
 	{
+		FB.Init(SetInit, OnHideUnity);
 	}
 
 	public void FBConnect()

@@ -78,18 +78,22 @@ public class CSustainMarkerMovement : CBaseMarker
 		if(percent > 0.8f)
 		{
 			GameManager.Instance.GetTrackManager().Notify(this, CTrackManager.eNotifications.GREAT, false);
+			CScoring.Instance.LastNoteRank(CScoring.eRank.BOOP, m_SustainTime - m_TimeInTheZoneHeld);
 		}
 		else if(percent > 0.6f)
 		{
 			GameManager.Instance.GetTrackManager().Notify(this, CTrackManager.eNotifications.GOOD, false);
+			CScoring.Instance.LastNoteRank(CScoring.eRank.GOOD, m_SustainTime - m_TimeInTheZoneHeld);
 		}
 		else if(percent > 0.3f)
 		{
 			GameManager.Instance.GetTrackManager().Notify(this, CTrackManager.eNotifications.POOR, false);
+			CScoring.Instance.LastNoteRank(CScoring.eRank.OKAY, m_SustainTime - m_TimeInTheZoneHeld);
 		}
 		else
 		{
 			GameManager.Instance.GetTrackManager().Notify(this, CTrackManager.eNotifications.MISS, false);
+			CScoring.Instance.LastNoteRank(CScoring.eRank.MISS, m_SustainTime - m_TimeInTheZoneHeld);
 		}
 	}
 	

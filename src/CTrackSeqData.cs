@@ -380,32 +380,10 @@ public class CTrackSeqData : MonoBehaviour
 		public string	Arg01;
 	}
 
+	// A rooted m_Filename stays as it is; Path.Combine keeps the second path when it is rooted
 	string FullPath()
 	{
-		if (Path.IsPathRooted(m_Filename))
-		{
-			return m_Filename;
-		}
-
-		string assets = Application.streamingAssetsPath;
-		if (!string.IsNullOrEmpty(assets))
-		{
-			if (assets.Contains("://"))
-			{
-				assets = new Uri(assets).LocalPath;
-			}
-			return Path.Combine(Path.GetDirectoryName(Path.GetFullPath(assets).TrimEnd('/', '\\')), m_Filename);
-		}
-
-		// No engine path: the nearest data/ folder above the working folder
-		for (DirectoryInfo dir = new DirectoryInfo(Directory.GetCurrentDirectory()); dir != null; dir = dir.Parent)
-		{
-			if (Directory.Exists(Path.Combine(dir.FullName, "data")))
-			{
-				return Path.Combine(dir.FullName, "data", m_Filename);
-			}
-		}
-		return m_Filename;
+		return Path.Combine(Path.GetDirectoryName(Application.streamingAssetsPath.TrimEnd('/', '\\')), m_Filename);
 	}
 
 	/// <summary>

@@ -170,7 +170,7 @@ namespace UnityEngine
 			for (Type t = type; t != null && t != typeof(object); t = t.BaseType)
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
-					if (f.IsInitOnly || f.IsNotSerialized) continue;
+					if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute), false)) continue;
 					if (!f.IsPublic && !f.IsDefined(typeof(SerializeField), true)) continue;
 					if (!IsSerializableType(f.FieldType, true)) continue;
 					list.Add(f);
@@ -190,7 +190,7 @@ namespace UnityEngine
 				return allowContainer && IsSerializableType(t.GetGenericArguments()[0], false);
 			if (t.Namespace == "UnityEngine" && t.IsValueType) return true;
 			if (t.Namespace != null && t.Namespace.StartsWith("System")) return false;
-			return (t.Attributes & TypeAttributes.Serializable) != 0 && !t.IsAbstract;
+			return t.IsDefined(typeof(SerializableAttribute), false) && !t.IsAbstract;
 		}
 
 		static void CopyFields(object src, object dst, Dictionary<object, object> map, int depth)

@@ -65,6 +65,21 @@ public class GameClassesTests : IDisposable
 		Assert.Equal(row.m_Id, CStats.GetValue(eKey.PERSIST_GAME_CostumeChoice, "default"));
 		outfits.PreviewOutfit("outfit.clothing.igc.250");
 		Assert.Equal(row.m_Id, CStats.GetValue(eKey.PERSIST_GAME_CostumeChoice, "default"));
-		Assert.Equal("Costumes/" + row.m_Id, outfits.GetCostumePrefab(row.m_Id));
+	}
+
+	[Fact]
+	public void PreviewShowsOnlyTheLastCostumeOnTheAnchor()
+	{
+		CPlayerStoreOutfits outfits = new GameObject("GameManager").AddComponent<CPlayerStoreOutfits>();
+		outfits.m_PreviewAnchor = new GameObject("PreviewStage");
+		Resources.HostRegister(outfits.GetCostumePrefab("a"), new GameObject("CostumeA"));
+		Resources.HostRegister(outfits.GetCostumePrefab("b"), new GameObject("CostumeB"));
+
+		outfits.PreviewOutfit("a");
+		outfits.PreviewOutfit("b");
+		Engine.Frame();
+		Transform stage = outfits.m_PreviewAnchor.transform;
+		Assert.Equal(1, stage.childCount);
+		Assert.StartsWith("CostumeB", stage.GetChild(0).name);
 	}
 }

@@ -4,15 +4,8 @@ using static CTrackSeqData;
 
 public class TrackSeqDataTests
 {
-	static string ShippedTrack()
-	{
-		for (var dir = new DirectoryInfo(AppContext.BaseDirectory); dir != null; dir = dir.Parent)
-		{
-			string path = Path.Combine(dir.FullName, "data", "tracks", "DemoTrack.json");
-			if (File.Exists(path)) return path;
-		}
-		throw new FileNotFoundException("data/tracks/DemoTrack.json");
-	}
+	// data/ is the parent of StreamingAssets
+	static string ShippedTrack() => Path.Combine(Path.GetDirectoryName(Application.streamingAssetsPath), "tracks", "DemoTrack.json");
 
 	static CTrackSeqData Track(string file)
 	{
