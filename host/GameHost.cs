@@ -31,8 +31,8 @@ public class GameHost
 	}
 
 	/// <summary>
-	/// A new start of the program: the static events, lists and object references of the game and
-	/// the plug-ins left by an earlier host in this process are cleared.
+	/// A new start of the program: the static fields of the game and the plug-ins left by an earlier
+	/// host in this process are emptied (collections) or set back to their defaults.
 	/// </summary>
 	static void ResetStatics()
 	{
@@ -55,13 +55,17 @@ public class GameHost
 					{
 						dictionary.Clear();
 					}
-					else if (value is System.Collections.IList list && !(value is Array))
+					else if (value is Array array)
+					{
+						Array.Clear(array);
+					}
+					else if (value is System.Collections.IList list)
 					{
 						list.Clear();
 					}
-					else if (!f.IsInitOnly && (typeof(Delegate).IsAssignableFrom(f.FieldType) || typeof(UnityEngine.Object).IsAssignableFrom(f.FieldType)))
+					else if (!f.IsInitOnly)
 					{
-						f.SetValue(null, null);
+						f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
 					}
 				}
 			}
@@ -303,6 +307,7 @@ public class GameHost
 		Gesture end = Gesture(go);
 		end.swipeVector = v;
 		EasyTouch.Raise(EasyTouch.eEvent.DragEnd, end);
+		EasyTouch.Raise(EasyTouch.eEvent.SwipeEnd, end);
 		EasyTouch.Raise(EasyTouch.eEvent.TouchUp, end);
 	}
 

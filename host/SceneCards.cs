@@ -169,10 +169,10 @@ public partial class Scene
 	}
 
 	/// <summary>
-	/// SCREEN_Album: album tabs (Tab_Album1 free, Tab_Album2 song pack, Tab_Decks), pages of card
-	/// icons Card_N, the preview Widget_CardDetails and CardInfo, the decks (Tab_Deck1-3, Slot_1-4,
-	/// filters and Button_Rebuild), the card-pack buttons, and Panel_BigCard with Equip, Replace
-	/// and Remove. Its parts are under Content, as MenuManager switches on a screen's children.
+	/// SCREEN_Album: album tabs (Tab_Album1 free, Tab_Album2 song pack), pages of card icons Card_N,
+	/// the preview Widget_CardDetails and CardInfo, the card-pack buttons, the deck strip (Tab_Deck1-3,
+	/// Slot_1-4, filters and Button_Rebuild), and Panel_BigCard with Equip, Replace and Remove. Its
+	/// parts are under Content, as MenuManager switches on a screen's children.
 	/// </summary>
 	void BuildAlbumScreen()
 	{
@@ -212,9 +212,10 @@ public partial class Scene
 		Button("Button_PrevPage", view, "<", control.PrevPage);
 		Button("Button_NextPage", view, ">", control.NextPage);
 
-		// Decks, with their tabs and tools, shown by Tab_Decks
-		GameObject deckTools = Obj("DeckTools", view);
-		deckTools.SetActive(false);
+		// The deck strip below the album, outside the album view so that it stays while the big
+		// card is shown: Tab_Deck1-3 pick the deck (and the deck played), CDeckControl reopens
+		// the last one picked
+		GameObject deckTools = Obj("DeckTools", content);
 		CDeckControl deckControl = Add<CDeckControl>(deckTools);
 		GameObject deckLocked = Obj("Deck_Locked", deckTools);
 		deckLocked.SetActive(false);
@@ -227,12 +228,10 @@ public partial class Scene
 			decks[d].m_LockedMessageContainer = deckLocked;
 			decks[d].gameObject.SetActive(d == 0);
 		}
-		GameObject[] albumParts = { album1.gameObject, album2.gameObject, locked };
 		for (int d = 0; d < decks.Length; d++)
 		{
-			CCardTabControl tab = Tab("Tab_Deck" + (d + 1), deckTools, "DECK " + (d + 1),
-				new[] { deckTools, decks[d].gameObject },
-				decks.Where(other => other != decks[d]).Select(other => other.gameObject).Concat(albumParts).ToArray());
+			CCardTabControl tab = Tab("Tab_Deck" + (d + 1), deckTools, "DECK " + (d + 1), new[] { decks[d].gameObject },
+				decks.Where(other => other != decks[d]).Select(other => other.gameObject).ToArray());
 			tab.m_NotifyMeWhenClicked = control.gameObject;
 			tab.m_ContainerObj = decks[d].gameObject;
 			tab.m_bIsDeckTab = true;
@@ -268,12 +267,11 @@ public partial class Scene
 		for (int a = 0; a < albums.Length; a++)
 		{
 			CCardTabControl tab = Tab("Tab_Album" + (a + 1), view, albums[a].m_Album.m_Description,
-				new[] { albums[a].gameObject }, new[] { albums[1 - a].gameObject, deckTools });
+				new[] { albums[a].gameObject }, new[] { albums[1 - a].gameObject });
 			tab.m_NotifyMeWhenClicked = control.gameObject;
 			tab.m_ContainerObj = albums[a].gameObject;
 			tab.m_CardCollection = albums[a];
 		}
-		Tab("Tab_Decks", view, "DECKS", new[] { deckTools }, albumParts);
 
 		// The selected card: its preview (a click opens the big card) and its details
 		GameObject preview = Obj("Widget_CardDetails", view);

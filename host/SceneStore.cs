@@ -13,8 +13,6 @@ public partial class Scene
 	static readonly string[] s_CoinIds = { "game.BoopCoins.small", "game.BoopCoins.medium", "game.BoopCoins.large" };
 	const string s_SongPackId = "game.songpack01";
 
-	GameObject m_ScreenStore, m_ScreenScratchcard;
-
 	void BuildStore()
 	{
 		IAPManager iap = m_GameManagerObj.GetComponent<IAPManager>();
@@ -30,7 +28,7 @@ public partial class Scene
 		iap.m_CardPackId_Ruby = s_PackIds[2];
 		iap.m_CardPackId_Diamond = s_PackIds[3];
 
-		GameObject screen = m_ScreenStore = Screen("SCREEN_Store", m_UI);
+		GameObject screen = Screen("SCREEN_Store", m_UI);
 		Add<CMenuScreenBuilder>(screen).m_ScreenDisplayName = "STORE";
 		Add<HostStoreRows>(screen);
 		AddBackButton(screen);
@@ -180,7 +178,7 @@ public partial class Scene
 		}
 
 		// The scratch card: each scratch reveals the prize chosen in Popup_Prize; a bust loses them all
-		GameObject screen = m_ScreenScratchcard = Screen("SCREEN_Scratchcard", m_UI);
+		GameObject screen = Screen("SCREEN_Scratchcard", m_UI);
 		Add<CMenuScreenBuilder>(screen).m_ScreenDisplayName = "SCRATCH CARD";
 		AddBackButton(screen);
 		Button("Button_Scratchcard", m_ScreenMain, "SCRATCH CARD", () => MenuManager.Instance.NavigateTo(screen, m_ScreenMain));

@@ -22,11 +22,19 @@ public partial class Scene
 		return screen;
 	}
 
+	/// <summary>
+	/// A widget reading the stat KEY, or a button (CStatAdjust) adding ADJUST to it.
+	/// </summary>
 	static T Stat<T>(string name, GameObject parent, eKey key, eSTAT_TYPES type, float adjust = 0) where T : Component
 	{
 		GameObject go = Obj(name, parent);
 		T widget = Add<T>(go);
-		if (widget is CStatAdjust adjuster)
+		if (widget is CStatReference reader)
+		{
+			reader.m_ReferenceStatName = key;
+			reader.m_Type = type;
+		}
+		else if (widget is CStatAdjust adjuster)
 		{
 			Add<UISprite>(go);
 			Add<BoxCollider>(go);

@@ -336,7 +336,7 @@ public class CBreadcrumbMovement : CBaseMarker {
 
     private void Missed()
     {
-        if(GameManager.Instance.GetState() == GameManager.eGameState.GAMEPLAY)
+        if(GameManager.Instance.GetState() == GameManager.eGameState.GAMEPLAY && m_bIsInPlay)
         {
             // check if the button was ever tapped
             // if not , follow game logic to see if it was close enough

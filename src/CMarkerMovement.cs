@@ -129,7 +129,7 @@ public class CMarkerMovement : CBaseMarker
 	{
 		// Misses count only during GAMEPLAY, so in designer mode a marker past the kill line stays
 		// in play.
-		if (GameManager.Instance.GetState() == GameManager.eGameState.GAMEPLAY)
+		if (GameManager.Instance.GetState() == GameManager.eGameState.GAMEPLAY && m_bIsInPlay)
 		{
 			// A delta of 100 seconds ranks as MISS unless a slop threshold is at least that large.
 			m_DeltaWhenTapped = 100f;

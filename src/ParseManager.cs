@@ -120,8 +120,9 @@ public class ParseManager : MonoBehaviour
 
     public  static  void Logout()
     {
-        // Clears the Parse current user, so UserLoggedIn then returns false.
+        // Clears the Parse current user and the login flag, so UserLoggedIn then returns false.
         Parse.ParseUser.LogOut();
+        m_bLoggedIn = false;
     }
 	
 	// Update is called once per frame

@@ -9,9 +9,9 @@ public class UIButton : MonoBehaviour
 	public Color disabledColor = Color.grey;
 	public List<EventDelegate> onClick = new List<EventDelegate>();
 
-	bool m_bIsEnabled = true;
-	bool m_bDefaultSet;
-	Color m_DefaultColor;
+	[SerializeField] bool m_bIsEnabled = true;
+	[SerializeField] bool m_bDefaultSet;
+	[SerializeField] Color m_DefaultColor;
 
 	/// <summary>
 	/// The normal tint; at first the tint the widget had.

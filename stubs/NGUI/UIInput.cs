@@ -13,7 +13,7 @@ public class UIInput : MonoBehaviour
 	public List<EventDelegate> onChange = new List<EventDelegate>();
 	public List<EventDelegate> onSubmit = new List<EventDelegate>();
 
-	string m_Value = "";
+	[SerializeField] string m_Value = "";
 
 	public string value
 	{

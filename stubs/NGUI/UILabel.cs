@@ -1,7 +1,9 @@
 // Stand-in for NGUI's UILabel: a widget showing a line of text.
+using UnityEngine;
+
 public class UILabel : UIWidget
 {
-	string m_Text = "";
+	[SerializeField] string m_Text = "";
 
 	/// <summary>
 	/// The text shown; null is kept as an empty string.

@@ -3,7 +3,7 @@ using UnityEngine;
 
 public class UIPanel : MonoBehaviour
 {
-	float m_fAlpha = 1f;
+	[SerializeField] float m_fAlpha = 1f;
 
 	/// <summary>
 	/// The panel's opacity, from 0 to 1.

@@ -13,7 +13,7 @@ public class UIPopupList : MonoBehaviour
 	public List<string> items = new List<string>();
 	public List<EventDelegate> onChange = new List<EventDelegate>();
 
-	string m_Value;
+	[SerializeField] string m_Value;
 
 	/// <summary>
 	/// The chosen item. Setting a different one runs onChange.

@@ -7,7 +7,7 @@ public class UISlider : MonoBehaviour
 	public GameObject eventReceiver;
 	public string functionName = "OnSliderChange";
 
-	float m_fValue;
+	[SerializeField] float m_fValue;
 
 	/// <summary>
 	/// The slider position, from 0 to 1.

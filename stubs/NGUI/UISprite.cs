@@ -7,7 +7,7 @@ public class UISprite : UIWidget
 	public UIAtlas atlas;
 	public string spriteName;
 
-	float m_fFillAmount = 1f;
+	[SerializeField] float m_fFillAmount = 1f;
 
 	/// <summary>
 	/// The filled part, from 0 to 1.

@@ -4,7 +4,7 @@ using UnityEngine;
 
 public class UIWidget : MonoBehaviour
 {
-	Color m_Color = Color.white;
+	[SerializeField] Color m_Color = Color.white;
 
 	public int width = 100;
 	public int height = 100;

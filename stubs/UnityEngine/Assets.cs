@@ -83,10 +83,8 @@ namespace UnityEngine
 		{
 			m_Width = Math.Max(0, width);
 			m_Height = Math.Max(0, height);
-			this.format = format;
 		}
 
-		public TextureFormat format { get; private set; }
 		public override int width { get { return m_Width; } set { } }
 		public override int height { get { return m_Height; } set { } }
 
@@ -110,7 +108,6 @@ namespace UnityEngine
 				}
 		}
 		public void Apply() { }
-		public void Apply(bool updateMipmaps) { }
 
 		/// <summary>Takes the size of the PNG or JPEG image; false (size kept) when the data is neither.</summary>
 		public bool LoadImage(byte[] data)
@@ -214,7 +211,7 @@ namespace UnityEngine
 	}
 
 	/// <summary>Done at once: a file:// address is read from disk; any other address gives an error.</summary>
-	public class WWW : IDisposable
+	public class WWW
 	{
 		readonly byte[] m_Bytes = new byte[0];
 
@@ -236,7 +233,6 @@ namespace UnityEngine
 
 		public string url { get; private set; }
 		public bool isDone { get { return true; } }
-		public float progress { get { return 1f; } }
 		/// <summary>Null on success.</summary>
 		public string error { get; private set; }
 		public byte[] bytes { get { return m_Bytes; } }
@@ -252,7 +248,6 @@ namespace UnityEngine
 			}
 		}
 		public void LoadImageIntoTexture(Texture2D tex) { if (tex != null) tex.LoadImage(m_Bytes); }
-		public void Dispose() { }
 
 		internal static string DecodeText(byte[] b)
 		{

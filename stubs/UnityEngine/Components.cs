@@ -79,33 +79,28 @@ namespace UnityEngine
 	{
 		/// <summary>Seconds; settable here so the host can give clips a length.</summary>
 		public float length { get; set; }
-		public int samples { get; private set; }
-		public int channels { get; private set; }
-		public int frequency { get; private set; }
 
 		public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
 		{
-			AudioClip c = new AudioClip { samples = lengthSamples, channels = channels, frequency = frequency };
+			AudioClip c = new AudioClip();
 			c.name = name;
 			c.length = frequency > 0 ? (float)lengthSamples / frequency : 0f;
 			return c;
 		}
 	}
 
-	/// <summary>Its time advances with game time while playing; it stops (time back to 0) at the clip's end
-	/// unless it loops. Play resumes a paused source and restarts a playing one.</summary>
+	/// <summary>Its time advances with game time while playing; it stops (time back to 0) at the clip's end.
+	/// Play resumes a paused source and restarts a playing one.</summary>
 	public class AudioSource : Behaviour
 	{
 		[SerializeField] AudioClip m_Clip;
 		[SerializeField] float m_Volume = 1f;
-		[SerializeField] bool m_Loop;
 		bool m_Playing;
 		float m_Pos;
 		double m_StartGameTime;
 
 		public AudioClip clip { get { return m_Clip; } set { m_Clip = value; } }
 		public float volume { get { return m_Volume; } set { m_Volume = Mathf.Clamp01(value); } }
-		public bool loop { get { return m_Loop; } set { m_Loop = value; } }
 		public bool isPlaying { get { Refresh(); return m_Playing; } }
 		public float time
 		{
@@ -124,16 +119,8 @@ namespace UnityEngine
 			float len = m_Clip != null ? m_Clip.length : 0f;
 			double pos = m_Pos + (Time.s_Time - m_StartGameTime);
 			if (pos < len) return;
-			if (m_Loop && len > 0f)
-			{
-				m_Pos = (float)(pos % len);
-				m_StartGameTime = Time.s_Time;
-			}
-			else
-			{
-				m_Playing = false;
-				m_Pos = 0f;
-			}
+			m_Playing = false;
+			m_Pos = 0f;
 		}
 
 		public void Play()
@@ -255,7 +242,6 @@ namespace UnityEngine
 		[SerializeField] Material m_Material;
 		public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
 		public Material material { get { return m_Material ?? (m_Material = new Material()); } set { m_Material = value; } }
-		public Material sharedMaterial { get { return material; } set { m_Material = value; } }
 	}
 
 	public class MeshRenderer : Renderer { }

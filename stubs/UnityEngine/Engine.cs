@@ -49,7 +49,6 @@ namespace UnityEngine
 			GUI.HostReset();
 			Resources.HostReset();
 			Application.HostReset();
-			Screen.HostReset();
 			LightmapSettings.lightmaps = new LightmapData[0];
 			LightmapSettings.lightProbes = null;
 			PlayerPrefs.Load();
@@ -449,7 +448,6 @@ namespace UnityEngine
 	public class AsyncOperation : YieldInstruction
 	{
 		public bool isDone { get { return true; } }
-		public float progress { get { return 1f; } }
 	}
 
 	/// <summary>Game time advances by the fixed step times timeScale each frame; the real time by the fixed step.</summary>
@@ -461,7 +459,6 @@ namespace UnityEngine
 
 		public static float time { get { return (float)s_Time; } }
 		public static float deltaTime { get { return s_Delta; } }
-		public static float unscaledTime { get { return (float)s_Unscaled; } }
 		public static float unscaledDeltaTime { get { return s_UnscaledDelta; } }
 		public static float realtimeSinceStartup { get { return (float)s_Unscaled; } }
 		public static float timeScale { get { return s_TimeScale; } set { s_TimeScale = Math.Max(0f, value); } }

@@ -7,8 +7,6 @@ namespace UnityEngine
 	public class GUIStyle
 	{
 		public string name = "";
-		public GUIStyle() { }
-		public GUIStyle(GUIStyle other) { if (other != null) name = other.name; }
 	}
 
 	public class GUISkin
@@ -94,8 +92,6 @@ namespace UnityEngine
 		public static string TextField(string text, params GUILayoutOption[] options) { return GUI.Field(text); }
 		public static string PasswordField(string password, char maskChar, params GUILayoutOption[] options) { return GUI.Field(password); }
 
-		public static GUILayoutOption Width(float width) { return new GUILayoutOption(); }
-		public static GUILayoutOption Height(float height) { return new GUILayoutOption(); }
 		public static GUILayoutOption MinWidth(float minWidth) { return new GUILayoutOption(); }
 		public static GUILayoutOption MinHeight(float minHeight) { return new GUILayoutOption(); }
 		public static GUILayoutOption ExpandWidth(bool expand) { return new GUILayoutOption(); }

@@ -49,8 +49,6 @@ namespace UnityEngine
 			Engine.Sync(this);
 		}
 
-		public bool CompareTag(string tag) { return this.tag == tag; }
-
 		/// <summary>The first active GameObject with this name, or null.</summary>
 		public static GameObject Find(string name)
 		{
@@ -98,16 +96,6 @@ namespace UnityEngine
 		public T[] GetComponentsInChildren<T>(bool includeInactive)
 		{
 			return Array.ConvertAll(GetComponentsInChildren(typeof(T), includeInactive, true), c => (T)(object)c);
-		}
-		public T GetComponentInParent<T>()
-		{
-			for (Transform t = m_Transform; t != null; t = t.m_Parent)
-				if (t.m_GameObject.activeInHierarchy)
-				{
-					T c = t.m_GameObject.GetComponent<T>();
-					if (c != null) return c;
-				}
-			return default(T);
 		}
 
 		/// <summary>Depth first: this object, then the children (inactive children only when asked).</summary>
@@ -169,8 +157,6 @@ namespace UnityEngine
 			get { return m_GameObject != null ? m_GameObject.name : base.name; }
 			set { if (m_GameObject != null) m_GameObject.name = value; else base.name = value; }
 		}
-		public string tag { get { return m_GameObject.tag; } set { m_GameObject.tag = value; } }
-		public bool CompareTag(string tag) { return m_GameObject.tag == tag; }
 		/// <summary>The Unity-4 shortcut for GetComponent&lt;AudioSource&gt;().</summary>
 		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
 
@@ -183,7 +169,6 @@ namespace UnityEngine
 		public Component GetComponentInChildren(Type type) { return m_GameObject.GetComponentInChildren(type); }
 		public T[] GetComponentsInChildren<T>() { return m_GameObject.GetComponentsInChildren<T>(); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive) { return m_GameObject.GetComponentsInChildren<T>(includeInactive); }
-		public T GetComponentInParent<T>() { return m_GameObject.GetComponentInParent<T>(); }
 
 		public void SendMessage(string methodName) { m_GameObject.SendMessage(methodName); }
 		public void SendMessage(string methodName, object value) { m_GameObject.SendMessage(methodName, value); }
@@ -238,8 +223,6 @@ namespace UnityEngine
 		{
 			foreach (Coroutine co in m_Coroutines.ToArray()) Engine.StopCoroutine(co);
 		}
-
-		public static void print(object message) { Debug.Log(message); }
 	}
 
 	public class Transform : Component, IEnumerable
@@ -255,7 +238,6 @@ namespace UnityEngine
 		public Vector3 localPosition { get { return m_LocalPosition; } set { m_LocalPosition = value; } }
 		public Quaternion localRotation { get { return m_LocalRotation; } set { m_LocalRotation = value; } }
 		public Vector3 localScale { get { return m_LocalScale; } set { m_LocalScale = value; } }
-		public Vector3 localEulerAngles { get { return m_LocalRotation.eulerAngles; } set { m_LocalRotation = Quaternion.Euler(value); } }
 
 		public Vector3 position
 		{
@@ -312,14 +294,8 @@ namespace UnityEngine
 			}
 		}
 
-		public Transform root { get { Transform t = this; while (t.m_Parent != null) t = t.m_Parent; return t; } }
 		public int childCount { get { return m_Children.Count; } }
 		public Transform GetChild(int index) { return m_Children[index]; }
-		public bool IsChildOf(Transform parent)
-		{
-			for (Transform t = this; t != null; t = t.m_Parent) if (ReferenceEquals(t, parent)) return true;
-			return false;
-		}
 
 		/// <summary>A child by name, or a path of names separated by '/'; inactive children are found too.</summary>
 		public Transform Find(string name)

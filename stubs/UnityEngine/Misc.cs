@@ -11,8 +11,6 @@ namespace UnityEngine
 	/// <summary>One line on standard output per call; newlines inside a message become spaces.</summary>
 	public static class Debug
 	{
-		public static bool isDebugBuild { get { return true; } }
-
 		public static void Log(object message) { Write("", message); }
 		public static void Log(object message, Object context) { Write("", message); }
 		public static void LogWarning(object message) { Write("WARNING: ", message); }
@@ -159,9 +157,6 @@ namespace UnityEngine
 	{
 		public float latitude { get; internal set; }
 		public float longitude { get; internal set; }
-		public float altitude { get { return 0f; } }
-		public float horizontalAccuracy { get { return 0f; } }
-		public double timestamp { get { return 0; } }
 	}
 
 	public class LocationService
@@ -172,7 +167,6 @@ namespace UnityEngine
 		public LocationServiceStatus status { get; private set; }
 		public LocationInfo lastData { get { return m_Last; } }
 		public void Start() { status = m_Enabled ? LocationServiceStatus.Running : LocationServiceStatus.Failed; }
-		public void Start(float desiredAccuracyInMeters, float updateDistanceInMeters) { Start(); }
 		public void Stop() { status = LocationServiceStatus.Stopped; }
 	}
 
@@ -191,15 +185,10 @@ namespace UnityEngine
 		public static bool GetKeyDown(KeyCode key) { return s_Down.Contains(key); }
 		public static bool GetKeyUp(KeyCode key) { return s_Up.Contains(key); }
 		public static bool GetKey(string name) { return GetKey(KeyFromName(name)); }
-		public static bool GetKeyDown(string name) { return GetKeyDown(KeyFromName(name)); }
-		public static bool GetKeyUp(string name) { return GetKeyUp(KeyFromName(name)); }
-		public static bool anyKey { get { return s_Held.Count > 0; } }
-		public static bool anyKeyDown { get { return s_Down.Count > 0; } }
 
 		public static Vector3 mousePosition { get { return s_Mouse; } }
 		public static Touch[] touches { get { return (Touch[])s_Touches.Clone(); } }
 		public static int touchCount { get { return s_Touches.Length; } }
-		public static Touch GetTouch(int index) { return s_Touches[index]; }
 		public static LocationService location { get { return s_Location; } }
 
 		/// <summary>Key names as Unity spells them: "a", "1", "[1]", "up", "space", "escape", "return", ...</summary>
@@ -338,10 +327,8 @@ namespace UnityEngine
 
 	public static class Screen
 	{
-		public static int width { get; private set; } = 1024;
-		public static int height { get; private set; } = 768;
-		public static void HostSetSize(int width, int height) { Screen.width = width; Screen.height = height; }
-		internal static void HostReset() { width = 1024; height = 768; }
+		public static int width { get { return 1024; } }
+		public static int height { get { return 768; } }
 	}
 
 	public static class SystemInfo
@@ -354,8 +341,6 @@ namespace UnityEngine
 	/// <summary>Movies are only logged.</summary>
 	public static class Handheld
 	{
-		public static bool PlayFullScreenMovie(string path) { return PlayFullScreenMovie(path, Color.black, FullScreenMovieControlMode.Full); }
-		public static bool PlayFullScreenMovie(string path, Color bgColor) { return PlayFullScreenMovie(path, bgColor, FullScreenMovieControlMode.Full); }
 		public static bool PlayFullScreenMovie(string path, Color bgColor, FullScreenMovieControlMode controlMode)
 		{
 			Console.Out.WriteLine("Handheld.PlayFullScreenMovie(" + path + ")");

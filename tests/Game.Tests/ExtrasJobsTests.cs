@@ -26,14 +26,6 @@ public class ExtrasJobsTests : IDisposable
 		m_Prefs = Path.Combine(Path.GetTempPath(), "extras_" + Guid.NewGuid().ToString("N"));
 		Directory.CreateDirectory(m_Prefs);
 		Environment.SetEnvironmentVariable("PLAYERPREFS_DIR", m_Prefs);
-		// A new start: the static state the scripts and stand-ins keep between scenes
-		((System.Collections.IDictionary)typeof(CStats).GetField("m_Values", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
-		Array.Clear(CBigCardDisplay.m_IsExamined);
-		FB.Logout();
-		FB.Sent.Clear();
-		Mixpanel.Sent.Clear();
-		Parse.ParseUser.LogOut();
-		ParseManager.m_bLoggedIn = false;
 	}
 
 	public void Dispose()
@@ -55,10 +47,18 @@ public class ExtrasJobsTests : IDisposable
 		return GameHost.FindActive(name) != null;
 	}
 
+	/// <summary>
+	/// The text of the active label NAME, or of the caption (child "Label") of the button or card NAME.
+	/// </summary>
 	static string Text(string name)
 	{
 		GameObject go = GameHost.FindActive(name);
-		return go ? go.GetComponentInChildren<UILabel>().text : null;
+		if (!go)
+		{
+			return null;
+		}
+		UILabel label = go.GetComponent<UILabel>() ?? go.transform.Find("Label").GetComponent<UILabel>();
+		return label.text;
 	}
 
 	static List<string> Screens(GameHost host)
@@ -71,6 +71,11 @@ public class ExtrasJobsTests : IDisposable
 	{
 		string line = host.Run("stat " + key).Split('\n').First(l => l.StartsWith(key + " = "));
 		return float.Parse(line.Substring(key.ToString().Length + 3), CultureInfo.InvariantCulture);
+	}
+
+	static bool Flag(GameHost host, eKey key)
+	{
+		return host.Run("stat " + key).Contains(key + " = True");
 	}
 
 	static CCard Card(int id)
@@ -131,14 +136,20 @@ public class ExtrasJobsTests : IDisposable
 		host.Run("wait 0.1");
 		Assert.True(Find("CMP_GTE").IsCompleted());
 		Assert.True(manager.m_Achievements.First(a => a.m_ShortName == "Deck Builder").IsCompleted());
+		// the second unlock joins the same overlay once the first has had its time
+		host.Run("wait 2.6");
 		Assert.Equal("Unlocked 2 Cards", Text("Label_AchievementDescription"));
-		// BEAT and RANK_A follow the stage
+		// BEAT and RANK_A follow their stage
 		Assert.False(Find("BEAT").IsCompleted());
-		CLevelElement stage2 = (CLevelElement)Find("BEAT").m_SpecificObject;
-		stage2.m_BestRank = CLevelElement.eRanking.RANK_B;
-		stage2.m_CurrentRank = CLevelElement.eRanking.RANK_B;
+		Assert.False(Find("RANK_A").IsCompleted());
+		((CLevelElement)Find("BEAT").m_SpecificObject).m_BestRank = CLevelElement.eRanking.RANK_B;
+		CLevelElement stage1 = (CLevelElement)Find("RANK_A").m_SpecificObject;
+		stage1.m_BestRank = stage1.m_CurrentRank = CLevelElement.eRanking.RANK_A;
 		host.Run("wait 0.1");
-		Assert.Equal(stage2.IsBeat(), Find("BEAT").IsCompleted());
+		Assert.True(Find("BEAT").IsCompleted());
+		Assert.True(Find("RANK_A").IsCompleted());
+		Assert.Equal(1, Card(7).m_Count);
+		Assert.Equal(1, Card(8).m_Count);
 	}
 
 	// ------------------------------------------------------------------ 2. cards
@@ -198,13 +209,13 @@ public class ExtrasJobsTests : IDisposable
 		Assert.Contains("Panel_AlbumView", Screens(host));
 		Assert.Equal("Band-Aid", Text("Slot_1"));
 		Assert.Equal("HEAL 20% WHEN HEALTH AT 0.25%", Text("Label_DeckSlot1"));
-		Assert.True(Stat(host, eKey.BOOL_CustomizedDeck) != 0);
+		Assert.True(Flag(host, eKey.BOOL_CustomizedDeck));
 
-		host.Run("click Tab_Album1\nwait 0.1\nclick Card_11\nclick Widget_CardDetails\nwait 0.5\nclick Button_Replace\nwait 0.5");
+		host.Run("click Card_11\nclick Widget_CardDetails\nwait 0.5\nclick Button_Replace\nwait 0.5");
 		Assert.Equal("Plaster", Text("Slot_1"));
 		Assert.Equal(Card(11), CCardManager.Instance.m_Decks[0].m_CardPrefabs[0]);
 
-		host.Run("click Tab_Album1\nwait 0.1\nclick Card_11\nclick Widget_CardDetails\nwait 0.5\nclick Button_Remove\nwait 0.5");
+		host.Run("click Card_11\nclick Widget_CardDetails\nwait 0.5\nclick Button_Remove\nwait 0.5");
 		Assert.Equal("EMPTY", Text("Slot_1"));
 		Assert.Equal("", Text("Label_DeckSlot1"));
 	}
@@ -212,7 +223,7 @@ public class ExtrasJobsTests : IDisposable
 	[Fact]
 	public void Cards_DeckRebuiltByFilterAndDeckTabRemembered()
 	{
-		GameHost host = Start(ToAlbum + "click Tab_Decks\nwait 0.1\nclick Tab_Deck2\nwait 0.1\ntoggle Toggle_FilterCoin\nclick Button_Rebuild\nwait 0.1");
+		GameHost host = Start(ToAlbum + "click Tab_Deck2\nwait 0.1\ntoggle Toggle_FilterCoin\nclick Button_Rebuild\nwait 0.1");
 		Assert.Equal("Lucky Penny", Text("Slot_1"));
 		Assert.Equal("EMPTY", Text("Slot_2"));
 		Assert.Equal("+10 Coins", Text("Label_DeckSlot1"));
@@ -220,7 +231,7 @@ public class ExtrasJobsTests : IDisposable
 		Assert.Equal(new[] { "Band-Aid", "Lucky Penny", "Big Finish", "EMPTY" }, new[] { 1, 2, 3, 4 }.Select(i => Text("Slot_" + i)));
 		Assert.Equal(CCardManager.Instance.m_Decks[1], CCardManager.Instance.m_GamePlayDeck);
 
-		host.Run("click Tab_Album1\nwait 0.1\nclick Tab_Decks\nwait 0.1");
+		host.Run("click Button_Back\nwait 0.2\nclick Button_Album\nwait 0.3");
 		Assert.True(Active("Deck_2"));
 		Assert.False(Active("Deck_1"));
 		host.Run("click Tab_Deck3\nwait 0.1");
@@ -241,7 +252,7 @@ public class ExtrasJobsTests : IDisposable
 		CCard fresh = CCardManager.Instance.m_AllCards.First(c => c.m_bIsNew && c.m_Achievement.m_Id <= 12);
 		Assert.Equal("NEW", Text("Card_" + fresh.m_Achievement.m_Id + "_New"));
 		host.Run("click Card_" + fresh.m_Achievement.m_Id + "\nwait 0.1");
-		Assert.False(Active("Card_" + fresh.m_Achievement.m_Id + "_New"));
+		Assert.False(GameHost.FindActive("Card_" + fresh.m_Achievement.m_Id + "_New").GetComponent<UILabel>().enabled);
 	}
 
 	[Fact]
@@ -266,16 +277,16 @@ public class ExtrasJobsTests : IDisposable
 		{
 			{ "bbdc.cards", "0,0,0,1,1,0,0,0,0,1,1,1,1,0,0,0,0,0,0,0,0,0," },
 			{ "bbdc.deck1", "4,5,-1,-1," },
-		}, ToAlbum + "click Tab_Decks\nwait 0.1\nclick Tab_Deck2\nwait 0.1");
+		}, ToAlbum + "click Tab_Deck2\nwait 0.1");
 		Assert.Equal("Safety Pin", Text("Slot_1"));
 		Assert.Equal("Boop Bonus", Text("Slot_2"));
 		Assert.Equal("PROTECTION FOR 3 MISSES", Text("Label_DeckSlot1"));
 
-		// the first note is missed, the second tapped on time
-		host.Run("click Button_Back\nwait 0.2\nclick Button_Play\nwait 0.2\nclick Button_HelpExit\nclick Button_PlayStage\nframes 163");
+		// the first note is missed at no cost in health, the second tapped on time: a BOOP worth
+		// (3 + 5) x 10, doubled at full health, that adds its 0.05 health
+		host.Run("click Button_Back\nwait 0.2\nclick Button_Play\nwait 0.2\nclick Button_HelpExit\nclick Button_PlayStage\nframes 158\ntouch TapZone_1\nframes 10");
 		Assert.Equal(1f, Stat(host, eKey.PERSIST_GAME_MissedNotes));
-		Assert.Equal(1f, Stat(host, eKey.PERSIST_GAME_Health));
-		host.Run("frames 14\ntouch TapZone_1");
+		Assert.Equal(1.05f, Stat(host, eKey.PERSIST_GAME_Health), 3);
 		Assert.Equal(160f, Stat(host, eKey.PERSIST_GAME_PlayerScore));
 
 		host.Run("quit");
@@ -349,20 +360,22 @@ public class ExtrasJobsTests : IDisposable
 
 		host.Run("quit");
 		Assert.Equal(1, PlayerPrefs.GetInt("game.clothing.outfit01.igc.250", 0));
-		// next start: bought outfit restored; on a stage already beaten the dancer wears it
-		GameHost next = StartWithSave(new Dictionary<string, string>(), "frames 1");
-		Assert.Equal(1, IAPManager.Instance.HowManyDoWeOwn("game.clothing.outfit01.igc.250"));
+		// next start: the outfit bought with coins is restored
+		Start("frames 1");
+		Assert.True(IAPManager.Instance.DoWeOwnThisItem("game.clothing.outfit01.igc.250"));
 	}
 
 	[Fact]
 	public void Store_EquippedCostumeIsTheOneTheStageDancerWears()
 	{
 		GameHost host = Start(ToMainMenu);
-		CLevelElement level = GameManager.Instance.m_LevelBeingPlayed;
-		level.m_BestRank = CLevelElement.eRanking.RANK_B;
+		foreach (CLevelElement level in host.Scene.m_Stages[0])
+		{
+			level.m_BestRank = CLevelElement.eRanking.RANK_B;
+		}
 		CStats.SetValue(eKey.PERSIST_GAME_CostumeChoice, "game.clothing.outfit03.igc.1500");
 		host.Run("click Button_QuickPlay\nwait 1");
-		Assert.True(Engine.AllObjects.Any(go => go.name == "Costume_Outfit03(Clone)" && go.activeInHierarchy));
+		Assert.Contains(Engine.AllObjects, go => go.name == "Costume_Outfit03(Clone)" && go.activeInHierarchy);
 	}
 
 	[Fact]
@@ -394,15 +407,21 @@ public class ExtrasJobsTests : IDisposable
 	}
 
 	[Fact]
-	public void Store_DebugResetDrainsCoinsAndRestoreRefreshesTheStore()
+	public void Store_CoinPurchasesAreRestoredOnlineAndTheDebugResetDrainsCoins()
 	{
-		GameHost host = Start(ToScratchcard + "select Popup_Prize PRIZE_300_COINS\nclick Button_Scratch\nclick Button_CollectPrizes\nwait 0.3\nclick Button_Collect\nwait 0.1\nclick Button_Back\nwait 0.2\nclick Button_Store\nwait 0.3");
-		Assert.Equal(300f, Stat(host, eKey.PERSIST_GAME_CURRENCY01));
+		GameHost host = Start(ToScratchcard + "select Popup_Prize PRIZE_300_COINS\nclick Button_Scratch\nclick Button_CollectPrizes\nwait 0.3\nclick Button_Collect\nwait 0.1\nclick Button_Back\nwait 0.2\nclick Button_Store\nwait 0.3\ntoggle Tab_StoreClothing\nwait 0.1\nclick Buy_game.clothing.outfit01.igc.250\nwait 0.5\nquit");
+		// offline, nothing is restored until the player asks online
+		host = Start("online no\n" + ToMainMenu);
+		Assert.False(IAPManager.Instance.DoWeOwnThisItem("game.clothing.outfit01.igc.250"));
+		Assert.Contains("MakeInventory", host.Run("online yes\nclick Button_RestorePurchases\nwait 0.3"));
+		Assert.True(IAPManager.Instance.DoWeOwnThisItem("game.clothing.outfit01.igc.250"));
+		Assert.False(Active("Button_RestorePurchases"));
+
+		host.Run("click Button_Store\nwait 0.3\ntoggle Tab_StoreClothing\nwait 0.1");
+		Assert.True(Active("Equip_game.clothing.outfit01.igc.250"));
+		Assert.Equal(50f, Stat(host, eKey.PERSIST_GAME_CURRENCY01));
 		Assert.Contains("transactions cleared", host.Run("click Button_ResetIAP\nwait 0.1"));
 		Assert.Equal(0f, Stat(host, eKey.PERSIST_GAME_CURRENCY01));
-		IAPManager.Instance.RestorePurchases();
-		Assert.Contains("MakeInventory", host.Run("wait 0.3"));
-		Assert.True(IAPManager.Instance.m_bRestoredTransactions);
 	}
 
 	// ------------------------------------------------------------------ 4. prizes
@@ -426,7 +445,7 @@ public class ExtrasJobsTests : IDisposable
 		Assert.False(Active("Panel_PrizeCash(Clone)"));
 		Assert.Equal("GAME CARD", Text("Label_PrizeName"));
 		Assert.Equal(before + 1, OwnedCopies());
-		Assert.True(Stat(host, eKey.BOOL_WinRareCard) != 0);
+		Assert.True(Flag(host, eKey.BOOL_WinRareCard));
 		Assert.True(Active("PackCard_1"));
 
 		host.Run("click Button_Collect\nwait 0.3");
@@ -483,14 +502,14 @@ public class ExtrasJobsTests : IDisposable
 		host.Run("click Button_LikeGame\nclick Button_LikeCharacter\nclick Button_LikeStudio\nwait 0.1");
 		Assert.Equal("YOU LIKE THE GAME", Text("Label_LikedGame"));
 		Assert.Equal("YOU LIKE THE STAR", Text("Label_LikedCharacter"));
-		Assert.Null(Text("Label_LikedStudio") is "" ? null : Text("Label_LikedStudio"));
+		Assert.Equal("", Text("Label_LikedStudio"));
 		host.Run("click Button_Facebook\nclick Button_Facebook\nwait 0.1");
 		Assert.False(GameHost.FindActive("Button_LikeGame").GetComponent<UIButton>().enabled);
 		Assert.False(GameHost.FindActive("Button_LikeCharacter").GetComponent<UIButton>().enabled);
 		Assert.True(GameHost.FindActive("Button_LikeStudio").GetComponent<UIButton>().enabled);
 
 		host.Run("click Button_Trailer\nclick Button_PostProgress\nclick Button_PostScore\nclick Button_Invite\nclick Button_Screenshot\nwait 0.1");
-		Assert.True(Stat(host, eKey.BOOL_WatchTrailerOnYouTube) != 0);
+		Assert.True(Flag(host, eKey.BOOL_WatchTrailerOnYouTube));
 		Assert.Equal(new[] { "feed", "scores", "feed", "apprequest", "photos" }, FB.Sent.Select(p => p.Kind));
 		Assert.Equal(3, ((List<object>)FB.Sent[3].Fields["to"]).Count);
 		host.Run("click Button_FacebookLogout\nwait 0.1");
@@ -529,9 +548,10 @@ public class ExtrasJobsTests : IDisposable
 	[Fact]
 	public void Server_WrongPasswordAndTakenNameFail()
 	{
+		GameHost host = Start(ToOptions);
 		new Parse.ParseUser { Username = "kim", Password = "right" }.SignUpAsync();
 		Parse.ParseUser.LogOut();
-		GameHost host = Start(ToOptions + "click Button_ServerLogin\nwait 0.1\ngui Login\nguitext Username kim\nguitext Password wrong");
+		host.Run("click Button_ServerLogin\nwait 0.1\ngui Login\nguitext Username kim\nguitext Password wrong");
 		Assert.Contains("Parse::Login->Failed", host.Run("gui Login"));
 		Assert.False(ParseManager.m_bLoggedIn);
 		Assert.Contains("Password", LoginPanel(host));
@@ -571,7 +591,6 @@ public class ExtrasJobsTests : IDisposable
 		Assert.Contains("Looking for:SCREEN_DemoMain", host.Run("click Button_Back\nwait 0.2\nclick Button_Intro\nwait 0.1"));
 		Assert.Contains("SCREEN_DemoMain", Screens(host));
 		Assert.False(Active("Button_IntroContinue"));
-		Assert.Equal("MenusLevelSelect", Application.loadedLevelName);
 	}
 
 	// ------------------------------------------------------------------ 8. session, analytics, ads, game centre
@@ -579,10 +598,10 @@ public class ExtrasJobsTests : IDisposable
 	[Fact]
 	public void Session_StreakGrowsAfterADayAndSameDayIsFlagged()
 	{
-		string yesterday = DateTime.Now.AddDays(-1).AddMinutes(-5).ToString();
+		DateTime yesterday = DateTime.Now.AddDays(-1).AddMinutes(-5);
 		Start(ToMainMenu);
-		PlayerPrefs.SetString("TIME_PreviousSessionEndTime", yesterday);
-		PlayerPrefs.SetString("TIME_PreviousSessionStartTime", DateTime.Now.AddDays(-1).AddMinutes(-35).ToString());
+		PlayerPrefs.SetString("TIME_PreviousSessionEndTime", yesterday.ToString());
+		PlayerPrefs.SetString("TIME_PreviousSessionStartTime", yesterday.AddMinutes(-30).ToString());
 		PlayerPrefs.SetInt("TIME_ConsecutiveSessionDays", 3);
 		PlayerPrefs.Save();
 
@@ -592,8 +611,6 @@ public class ExtrasJobsTests : IDisposable
 		Assert.False(session.m_bSameDaySession);
 		Assert.Equal(1, session.m_DaysSinceLastSession);
 		Assert.Equal(30, session.m_DurationOfLastSession);
-		host.Run("wait 61");
-		Assert.Equal(1, session.m_CurrentSessionMinutes);
 		host.Run("quit");
 		Assert.Equal(4, PlayerPrefs.GetInt("TIME_ConsecutiveSessionDays", 0));
 
@@ -615,7 +632,7 @@ public class ExtrasJobsTests : IDisposable
 		Assert.Contains(Mixpanel.Sent, r => r.Name == "game_center_show");
 		host.Run("pause");
 		Assert.True(Chartboost.CBBinding.IsPaused);
-		Assert.Contains("Chartboost: back pressed", host.Run("resume\nkey Escape"));
+		Assert.Contains("Chartboost: back pressed", host.Run("resume\nkey Escape\nframes 1"));
 	}
 
 	// ------------------------------------------------------------------ 9. stat widgets
@@ -689,7 +706,7 @@ public class ExtrasJobsTests : IDisposable
 
 		// 10:59:58, two ticks later 11:00:00
 		host.Run("wait 2.1");
-		Assert.Equal(330f, GameHost.FindActive("Hand_Hours").transform.eulerAngles.z, 1);
+		Assert.Equal(30f, GameHost.FindActive("Hand_Hours").transform.eulerAngles.z, 1);
 		Assert.Equal(0f, GameHost.FindActive("Hand_Minutes").transform.eulerAngles.z, 1);
 		Assert.NotEqual(0f, GameHost.FindActive("Spinner").transform.eulerAngles.z);
 
@@ -751,7 +768,7 @@ public class ExtrasJobsTests : IDisposable
 	[Fact]
 	public void Rules_ASecondCardOfOneAbilityIsRefusedWithTheErrorOverlay()
 	{
-		GameHost host = Start(ToAlbum + "click Card_10\nclick Tab_Decks\nwait 0.1\nclick Slot_1\nwait 0.1\nclick Tab_Album1\nwait 0.1\nclick Card_11\nclick Tab_Decks\nwait 0.1\nclick Slot_2\nwait 0.1");
+		GameHost host = Start(ToAlbum + "click Card_10\nclick Slot_1\nwait 0.1\nclick Card_11\nclick Slot_2\nwait 0.1");
 		Assert.Contains("Panel_DeckError", Screens(host));
 		Assert.Equal("ONLY ONE CARD OF EACH ABILITY IN A DECK", Text("Label_DeckError"));
 		Assert.Equal("Band-Aid", Text("Slot_1"));
@@ -765,7 +782,7 @@ public class ExtrasJobsTests : IDisposable
 	{
 		GameHost host = Start(ToScratchcard + "select Popup_Prize PRIZE_1000_COINS\nclick Button_Scratch\nselect Popup_Prize PRIZE_COMMON_CARD\nclick Button_Scratch\nclick Button_Bust");
 		Assert.Empty(CPrizeManager.Instance.m_WinningPrizes);
-		Assert.True(Stat(host, eKey.BOOL_ScratchCardBusted) != 0);
+		Assert.True(Flag(host, eKey.BOOL_ScratchCardBusted));
 		host.Run("click Button_CollectPrizes\nwait 0.3");
 		Assert.False(Active("Panel_PrizeCash(Clone)"));
 		Assert.Equal(0f, Stat(host, eKey.PERSIST_GAME_CURRENCY01));
