@@ -211,6 +211,7 @@ public partial class Scene
 		control.m_DefaultAlbum = album1;
 		Button("Button_PrevPage", view, "<", control.PrevPage);
 		Button("Button_NextPage", view, ">", control.NextPage);
+		Button("Button_ResetStarterPack", view, "RESET STARTER PACK", album1.SpecialAchievemetCardHandler);
 
 		// The deck strip below the album, outside the album view so that it stays while the big
 		// card is shown: Tab_Deck1-3 pick the deck (and the deck played), CDeckControl reopens

@@ -346,7 +346,7 @@ namespace UnityEngine
 		static bool CanRun(MonoBehaviour mb)
 		{
 			if (mb.m_GameObject != null && !mb.m_Destroyed && mb.m_GameObject.activeInHierarchy) return true;
-			Debug.LogError("Coroutine couldn't be started because the the game object '" + mb.name + "' is inactive!");
+			Debug.LogError("Coroutine couldn't be started because the game object '" + mb.name + "' is inactive!");
 			return false;
 		}
 

@@ -97,6 +97,11 @@ namespace UnityEngine
 				Object copy = (Object)CreateObject(original.GetType());
 				CopyFields(original, copy, new Dictionary<object, object>(ReferenceEqualityComparer.Instance), 0);
 				copy.name = original.name + "(Clone)";
+				if (copy is ScriptableObject)
+				{
+					Engine.CallMessage(copy, "Awake");
+					Engine.CallMessage(copy, "OnEnable");
+				}
 				return copy;
 			}
 

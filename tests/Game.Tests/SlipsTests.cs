@@ -2,10 +2,19 @@ using System.Globalization;
 using UnityEngine;
 using Xunit;
 
+/// <summary>
+/// The slips of issue 8, each through the host's scene and commands. Mends 1 (the chosen level is
+/// played: HostJobsTests.StageSelect_QuickPlayButtonPlaysItsLevel), 2 (Facebook started:
+/// ExtrasJobsTests.Social_ConnectLikesTrailerAndPostsAreSent) and 8 (a missed note counted once:
+/// ExtrasJobsTests.Cards_AndDecksAreSavedAndRestoredAndTheChosenDeckPlays) are covered there.
+/// </summary>
 public class SlipsTests : IDisposable
 {
 	readonly string m_Prefs;
+
+	// First start to the main menu, then stage select with the first-visit help page closed
 	const string ToMainMenu = "wait 4.2\nclick SCREEN_Boot\nwait 0.2\nclick Button_Continue\nwait 0.2\n";
+	const string ToStageSelect = ToMainMenu + "click Button_Play\nwait 0.2\nclick Button_HelpExit\n";
 
 	public SlipsTests()
 	{
@@ -20,15 +29,102 @@ public class SlipsTests : IDisposable
 		try { Directory.Delete(m_Prefs, true); } catch (IOException) { }
 	}
 
+	/// <summary>
+	/// A first start whose save holds these card counts (22, by card number) and, when given, deck 1.
+	/// </summary>
+	static GameHost StartWithCards(string cards, string deck, string script)
+	{
+		new GameHost();
+		PlayerPrefs.SetString("bbdc.cards", cards);
+		if (deck != null)
+		{
+			PlayerPrefs.SetString("bbdc.deck0", deck);
+		}
+		PlayerPrefs.Save();
+		GameHost host = new GameHost();
+		host.Run(script);
+		return host;
+	}
+
+	static float Stat(GameHost host, eKey key)
+	{
+		string line = host.Run("stat " + key).Split('\n').First(l => l.StartsWith(key + " = "));
+		return float.Parse(line.Substring(key.ToString().Length + 3), CultureInfo.InvariantCulture);
+	}
+
+	static CCard Card(int id)
+	{
+		return CCardManager.Instance.m_AllCards[id - 1];
+	}
+
+	// ------------------------------------------------------------------ 3. combo poison
+
 	[Fact]
-	public void Probe()
+	public void ComboPoisonCardInTheDeckMakesAMissCostScore()
+	{
+		// Poison Kiss (card 17, 10%) alone in deck 1; the first note tapped on time, the second missed
+		GameHost host = StartWithCards("0,0,0,0,0,0,0,0,0,1,1,1,1,0,0,0,1,0,0,0,0,0,", "17,-1,-1,-1,",
+			ToStageSelect + "click Button_PlayStage\nframes 138\ntouch TapZone_0");
+		Assert.Equal(60f, Stat(host, eKey.PERSIST_GAME_PlayerScore));
+		host.Run("frames 45");
+		Assert.Equal(1f, Stat(host, eKey.PERSIST_GAME_MissedNotes));
+		Assert.Equal(54f, Stat(host, eKey.PERSIST_GAME_PlayerScore));
+	}
+
+	// ------------------------------------------------------------------ 4. purchase achievement
+
+	[Fact]
+	public void BuyingTheOutfitCompletesItsPurchaseAchievement()
 	{
 		GameHost host = new GameHost();
-		host.Run("wait 4.2\nclick SCREEN_Boot\nwait 0.2\nclick Button_Continue\nwait 0.2\nclick Button_Scratchcard\nwait 0.3\nselect Popup_Prize PRIZE_1000_COINS\nclick Button_Scratch\nclick Button_CollectPrizes\nwait 0.3\nclick Button_Collect\nwait 0.1\nclick Button_Back\nwait 0.2\nclick Button_Store\nwait 0.3");
-		CAchievementManager m = GameManager.Instance.GetComponent<CAchievementManager>();
-		Console.Error.WriteLine("before: c6=" + CCardManager.Instance.m_AllCards[5].m_Count + " a6=" + m.m_Achievements.First(a => a.m_Id == 6).IsCompleted());
-		string log = host.Run("toggle Tab_StoreClothing\nwait 0.1\nclick Buy_game.clothing.outfit01.igc.250\nwait 0.5");
-		Console.Error.WriteLine("after: c6=" + CCardManager.Instance.m_AllCards[5].m_Count + " a6=" + m.m_Achievements.First(a => a.m_Id == 6).IsCompleted() + " owned=" + IAPManager.Instance.DoWeOwnThisItem("game.clothing.outfit01.igc.250"));
-		File.WriteAllText("/tmp/slips/probe.log", log);
+		host.Run(ToMainMenu + "click Button_Scratchcard\nwait 0.3\nselect Popup_Prize PRIZE_1000_COINS\nclick Button_Scratch\nclick Button_CollectPrizes\nwait 0.3\nclick Button_Collect\nwait 0.1\nclick Button_Back\nwait 0.2\nclick Button_Store\nwait 0.3\ntoggle Tab_StoreClothing\nwait 0.1");
+		CAchievement fashionista = GameManager.Instance.GetComponent<CAchievementManager>().m_Achievements.First(a => a.m_Action == "PURCHASE");
+		Assert.False(fashionista.IsCompleted());
+		host.Run("click Buy_game.clothing.outfit01.igc.250\nwait 0.5");
+		Assert.True(fashionista.IsCompleted());
+		Assert.Equal(1, Card(6).m_Count);
+	}
+
+	// ------------------------------------------------------------------ 5. max cards flag
+
+	[Fact]
+	public void FifthCopyOfACardWithItsAchievementDoneSetsTheMaxCardsFlag()
+	{
+		// four Safety Pins saved; the trailer completes its achievement, which awards the fifth
+		GameHost host = StartWithCards("0,0,0,4,0,0,0,0,0,1,1,1,1,0,0,0,0,0,0,0,0,0,", null,
+			ToMainMenu + "click Button_Social\nwait 0.3");
+		Assert.DoesNotContain("= True", host.Run("stat BOOL_MaxCardsAndAchievement"));
+		host.Run("click Button_Trailer\nwait 0.1");
+		Assert.Equal(5, Card(4).m_Count);
+		Assert.Contains("BOOL_MaxCardsAndAchievement = True", host.Run("stat BOOL_MaxCardsAndAchievement"));
+	}
+
+	// ------------------------------------------------------------------ 6. hold notes
+
+	[Fact]
+	public void HeldHoldNoteScoresAndCountsWithItsOwnRank()
+	{
+		// rows 0-13 go by untapped; the hold note of row 15 on lane 1 is held for its second
+		GameHost host = new GameHost();
+		host.Run(ToStageSelect + "click Button_PlayStage\nframes 438");
+		Assert.Equal(13f, Stat(host, eKey.PERSIST_GAME_MissedNotes));
+		Assert.Equal(0f, Stat(host, eKey.PERSIST_GAME_PlayerScore));
+		host.Run("touch TapZone_1 1\nframes 10");
+		Assert.Equal(1f, Stat(host, eKey.PERSIST_GAME_GreatTaps) + Stat(host, eKey.PERSIST_GAME_GoodTaps));
+		Assert.Equal(1f, Stat(host, eKey.PERSIST_GAME_NotesTapped));
+		Assert.True(Stat(host, eKey.PERSIST_GAME_PlayerScore) > 0);
+	}
+
+	// ------------------------------------------------------------------ 7. starter pack reset
+
+	[Fact]
+	public void AlbumStarterPackButtonResetsOnlyTheStarterPackCards()
+	{
+		GameHost host = StartWithCards("1,2,3,0,0,0,0,0,0,1,1,1,1,0,0,0,0,0,0,0,0,0,", null,
+			ToMainMenu + "click Button_Album\nwait 0.3");
+		Assert.Equal(1, Card(13).m_Count);
+		host.Run("click Button_ResetStarterPack\nwait 0.1");
+		Assert.All(CCardManager.Instance.m_StarterPackCards, c => Assert.Equal(0, c.m_Count));
+		Assert.Equal(1, Card(10).m_Count);
 	}
 }
