@@ -20,8 +20,6 @@ public static class FB
 		public Dictionary<string, object> Fields;
 	}
 
-	/// <summary>Host-facing: the local data set; null means data/facebook.json.</summary>
-	public static string HostDataFile;
 	/// <summary>Host-facing: everything posted so far, in order.</summary>
 	public static List<Post> Sent = new List<Post>();
 
@@ -335,10 +333,6 @@ public static class FB
 	{
 		get
 		{
-			if( HostDataFile != null )
-			{
-				return HostDataFile;
-			}
 			string data = Path.GetDirectoryName( Application.streamingAssetsPath.TrimEnd( '/', '\\' ) );
 			return Path.Combine( data, "facebook.json" );
 		}

@@ -12,9 +12,6 @@ namespace Parse
 {
 	public class ParseObject
 	{
-		/// <summary>Host-facing: the object store file; null means data/parse/objects.json.</summary>
-		public static string HostDataFile;
-
 		static Dictionary<string, List<ParseObject>> s_Objects;
 		static string s_LoadedFrom;
 
@@ -66,10 +63,6 @@ namespace Parse
 		{
 			get
 			{
-				if( HostDataFile != null )
-				{
-					return HostDataFile;
-				}
 				string data = Path.GetDirectoryName( Application.streamingAssetsPath.TrimEnd( '/', '\\' ) );
 				return Path.Combine( data, "parse", "objects.json" );
 			}

@@ -20,9 +20,6 @@ public static class Unibiller
 	public static event Action<PurchasableItem> onPurchaseRefunded;
 #pragma warning restore CS0067
 
-	/// <summary>Host-facing: the inventory file; null means data/store/inventory.json.</summary>
-	public static string HostInventoryFile;
-
 	static PurchasableItem[] s_Items;
 	static string s_LoadedFrom;
 
@@ -30,10 +27,6 @@ public static class Unibiller
 	{
 		get
 		{
-			if( HostInventoryFile != null )
-			{
-				return HostInventoryFile;
-			}
 			string data = Path.GetDirectoryName( Application.streamingAssetsPath.TrimEnd( '/', '\\' ) );
 			return Path.Combine( data, "store", "inventory.json" );
 		}

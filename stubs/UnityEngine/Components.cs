@@ -12,15 +12,12 @@ namespace UnityEngine
 	{
 		[SerializeField] int m_LayerCount = 2;
 		double m_StateStart = Time.s_Time;
-		/// <summary>Every trigger set, in order (for the host and tests).</summary>
-		public readonly List<string> HostTriggers = new List<string>();
 
 		/// <summary>Settable here (2 by default) so the host can model a one-layer controller.</summary>
 		public int layerCount { get { return m_LayerCount; } set { m_LayerCount = value; } }
 
 		public void SetTrigger(string name)
 		{
-			HostTriggers.Add(name);
 			m_StateStart = Time.s_Time;
 		}
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo((float)(Time.s_Time - m_StateStart)); }

@@ -230,13 +230,6 @@ namespace UnityEngine
 			if (held && s_Held.Add(key)) s_PendingDown.Add(key);
 			else if (!held && s_Held.Remove(key)) s_PendingUp.Add(key);
 		}
-		public static void HostSetTouches(params Touch[] touches) { s_Touches = touches != null ? (Touch[])touches.Clone() : new Touch[0]; }
-		public static void HostSetMousePosition(Vector3 position) { s_Mouse = position; }
-		public static void HostSetLocation(bool enabledByUser, float latitude, float longitude)
-		{
-			s_Location.m_Enabled = enabledByUser;
-			s_Location.m_Last = new LocationInfo { latitude = latitude, longitude = longitude };
-		}
 
 		internal static void BeginFrame()
 		{
@@ -294,7 +287,6 @@ namespace UnityEngine
 		/// <summary>The PlayerPrefs folder.</summary>
 		public static string persistentDataPath { get { Directory.CreateDirectory(PlayerPrefs.Folder); return PlayerPrefs.Folder; } }
 
-		public static void HostSetPlatform(RuntimePlatform platform) { s_Platform = platform; }
 		public static void HostSetInternetReachability(NetworkReachability reachability) { s_Reachability = reachability; }
 
 		internal static void HostReset()

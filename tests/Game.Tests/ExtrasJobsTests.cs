@@ -8,79 +8,20 @@ using Xunit;
 /// run through the host's scene and commands, asserting on screens, labels, stats and saved values;
 /// then the rules and error paths they rest on.
 /// </summary>
-public class ExtrasJobsTests : IDisposable
+public class ExtrasJobsTests : HostTestBase
 {
-	readonly string m_Prefs;
-
 	// First start to the main menu, then the ways into this screens
-	const string ToMainMenu = "wait 4.2\nclick SCREEN_Boot\nwait 0.2\nclick Button_Continue\nwait 0.2\n";
 	const string ToAlbum = ToMainMenu + "click Button_Album\nwait 0.3\n";
 	const string ToStore = ToMainMenu + "click Button_Store\nwait 0.3\n";
 	const string ToScratchcard = ToMainMenu + "click Button_Scratchcard\nwait 0.3\n";
 	const string ToSocial = ToMainMenu + "click Button_Social\nwait 0.3\n";
 	const string ToOptions = ToMainMenu + "click Button_Options\nwait 0.3\n";
 
-	public ExtrasJobsTests()
-	{
-		CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
-		m_Prefs = Path.Combine(Path.GetTempPath(), "extras_" + Guid.NewGuid().ToString("N"));
-		Directory.CreateDirectory(m_Prefs);
-		Environment.SetEnvironmentVariable("PLAYERPREFS_DIR", m_Prefs);
-	}
-
-	public void Dispose()
-	{
-		try { Directory.Delete(m_Prefs, true); } catch (IOException) { }
-	}
-
 	// ------------------------------------------------------------------ helpers
-
-	static GameHost Start(string script)
-	{
-		GameHost host = new GameHost();
-		host.Run(script);
-		return host;
-	}
-
-	static bool Active(string name)
-	{
-		return GameHost.FindActive(name) != null;
-	}
-
-	/// <summary>
-	/// The text of the active label NAME, or of the caption (child "Label") of the button or card NAME.
-	/// </summary>
-	static string Text(string name)
-	{
-		GameObject go = GameHost.FindActive(name);
-		if (!go)
-		{
-			return null;
-		}
-		UILabel label = go.GetComponent<UILabel>() ?? go.transform.Find("Label").GetComponent<UILabel>();
-		return label.text;
-	}
-
-	static List<string> Screens(GameHost host)
-	{
-		string line = host.Run("show").Split('\n').First(l => l.StartsWith("screens:"));
-		return line.Substring("screens:".Length).Split(',').Select(s => s.Trim()).Where(s => s.Length > 0).ToList();
-	}
-
-	static float Stat(GameHost host, eKey key)
-	{
-		string line = host.Run("stat " + key).Split('\n').First(l => l.StartsWith(key + " = "));
-		return float.Parse(line.Substring(key.ToString().Length + 3), CultureInfo.InvariantCulture);
-	}
 
 	static bool Flag(GameHost host, eKey key)
 	{
 		return host.Run("stat " + key).Contains(key + " = True");
-	}
-
-	static CCard Card(int id)
-	{
-		return CCardManager.Instance.m_AllCards[id - 1];
 	}
 
 	static int OwnedCopies()

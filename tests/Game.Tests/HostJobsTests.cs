@@ -9,61 +9,12 @@ using Xunit;
 /// asserting on what the player sees: screens, labels, stats and saved values. Then the rules and
 /// error paths those jobs rest on.
 /// </summary>
-public class HostJobsTests : IDisposable
+public class HostJobsTests : HostTestBase
 {
-	readonly string m_Prefs;
-
-	public HostJobsTests()
-	{
-		CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
-		m_Prefs = Path.Combine(Path.GetTempPath(), "hostjobs_" + Guid.NewGuid().ToString("N"));
-		Directory.CreateDirectory(m_Prefs);
-		Environment.SetEnvironmentVariable("PLAYERPREFS_DIR", m_Prefs);
-	}
-
-	public void Dispose()
-	{
-		try { Directory.Delete(m_Prefs, true); } catch (IOException) { }
-	}
-
 	// ------------------------------------------------------------------ helpers
 
-	// First start: the init screen, the boot screen (clicked), the new-day panel, the main menu
-	const string ToMainMenu = "wait 4.2\nclick SCREEN_Boot\nwait 0.2\nclick Button_Continue\nwait 0.2\n";
-	// Stage select, with the once-per-device help page closed
-	const string ToStageSelect = ToMainMenu + "click Button_Play\nwait 0.2\nclick Button_HelpExit\n";
 	// From the click on PLAY to the first row's notes at the tap zones, in frames
 	const int FirstNoteFrames = 138;
-
-	static GameHost Start(string script)
-	{
-		GameHost host = new GameHost();
-		host.Run(script);
-		return host;
-	}
-
-	static bool Active(string name)
-	{
-		return GameHost.FindActive(name) != null;
-	}
-
-	static string Text(string name)
-	{
-		GameObject go = GameHost.FindActive(name);
-		return go ? go.GetComponent<UILabel>().text : null;
-	}
-
-	static List<string> Screens(GameHost host)
-	{
-		string line = host.Run("show").Split('\n').First(l => l.StartsWith("screens:"));
-		return line.Substring("screens:".Length).Split(',').Select(s => s.Trim()).Where(s => s.Length > 0).ToList();
-	}
-
-	static float Stat(GameHost host, eKey key)
-	{
-		string line = host.Run("stat " + key).Split('\n').First(l => l.StartsWith(key + " = "));
-		return float.Parse(line.Substring(key.ToString().Length + 3), CultureInfo.InvariantCulture);
-	}
 
 	/// <summary>
 	/// Waits (0.1 s at a time, at most the given seconds) until the object is active.

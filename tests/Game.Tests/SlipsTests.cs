@@ -5,30 +5,12 @@ using Xunit;
 /// <summary>
 /// The slips of issue 8, each through the host's scene and commands. Mends 1 (the chosen level is
 /// played: HostJobsTests.StageSelect_QuickPlayButtonPlaysItsLevel), 2 (Facebook started:
-/// ExtrasJobsTests.Social_ConnectLikesTrailerAndPostsAreSent) and 8 (a missed note counted once:
-/// ExtrasJobsTests.Cards_AndDecksAreSavedAndRestoredAndTheChosenDeckPlays) are covered there.
+/// ExtrasJobsTests.Social_ConnectLikesTrailerAndPostsAreSent) and 8 for tap notes (a missed note
+/// counted once: ExtrasJobsTests.Cards_AndDecksAreSavedAndRestoredAndTheChosenDeckPlays) are
+/// covered there.
 /// </summary>
-public class SlipsTests : IDisposable
+public class SlipsTests : HostTestBase
 {
-	readonly string m_Prefs;
-
-	// First start to the main menu, then stage select with the first-visit help page closed
-	const string ToMainMenu = "wait 4.2\nclick SCREEN_Boot\nwait 0.2\nclick Button_Continue\nwait 0.2\n";
-	const string ToStageSelect = ToMainMenu + "click Button_Play\nwait 0.2\nclick Button_HelpExit\n";
-
-	public SlipsTests()
-	{
-		CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
-		m_Prefs = Path.Combine(Path.GetTempPath(), "slips_" + Guid.NewGuid().ToString("N"));
-		Directory.CreateDirectory(m_Prefs);
-		Environment.SetEnvironmentVariable("PLAYERPREFS_DIR", m_Prefs);
-	}
-
-	public void Dispose()
-	{
-		try { Directory.Delete(m_Prefs, true); } catch (IOException) { }
-	}
-
 	/// <summary>
 	/// A first start whose save holds these card counts (22, by card number) and, when given, deck 1.
 	/// </summary>
@@ -44,17 +26,6 @@ public class SlipsTests : IDisposable
 		GameHost host = new GameHost();
 		host.Run(script);
 		return host;
-	}
-
-	static float Stat(GameHost host, eKey key)
-	{
-		string line = host.Run("stat " + key).Split('\n').First(l => l.StartsWith(key + " = "));
-		return float.Parse(line.Substring(key.ToString().Length + 3), CultureInfo.InvariantCulture);
-	}
-
-	static CCard Card(int id)
-	{
-		return CCardManager.Instance.m_AllCards[id - 1];
 	}
 
 	// ------------------------------------------------------------------ 3. combo poison
@@ -107,7 +78,7 @@ public class SlipsTests : IDisposable
 		// rows 0-13 go by untapped; the hold note of row 15 on lane 1 is held for its second
 		GameHost host = new GameHost();
 		host.Run(ToStageSelect + "click Button_PlayStage\nframes 438");
-		Assert.Equal(13f, Stat(host, eKey.PERSIST_GAME_MissedNotes));
+		Assert.Equal(0f, Stat(host, eKey.PERSIST_GAME_NotesTapped));
 		Assert.Equal(0f, Stat(host, eKey.PERSIST_GAME_PlayerScore));
 		host.Run("touch TapZone_1 1\nframes 10");
 		Assert.Equal(1f, Stat(host, eKey.PERSIST_GAME_GreatTaps) + Stat(host, eKey.PERSIST_GAME_GoodTaps));
@@ -126,5 +97,18 @@ public class SlipsTests : IDisposable
 		host.Run("click Button_ResetStarterPack\nwait 0.1");
 		Assert.All(CCardManager.Instance.m_StarterPackCards, c => Assert.Equal(0, c.m_Count));
 		Assert.Equal(1, Card(10).m_Count);
+	}
+
+	// ------------------------------------------------------------------ 8. trail notes missed once
+
+	[Fact]
+	public void UntappedTrailNotesAreEachMissedOnce()
+	{
+		// nothing tapped; between these frames the trail notes of rows 25 to 28 pass the tap zones
+		GameHost host = new GameHost();
+		host.Run(ToStageSelect + "click Button_PlayStage\nframes 650");
+		float missed = Stat(host, eKey.PERSIST_GAME_MissedNotes);
+		host.Run("frames 80");
+		Assert.Equal(missed + 4, Stat(host, eKey.PERSIST_GAME_MissedNotes));
 	}
 }
