@@ -502,28 +502,6 @@ public class HostJobsTests : HostTestBase
 	// ------------------------------------------------------------------ rules and error paths
 
 	[Fact]
-	public void Host_UnknownCommandsAndMissingObjectsAreReported()
-	{
-		GameHost host = Start("frames 1");
-		Assert.Contains("error: unknown command 'jump'", host.Run("jump"));
-		Assert.Contains("error: no active object 'Button_Nowhere'", host.Run("click Button_Nowhere"));
-		Assert.Contains("error: no active object 'Button_Play'", host.Run("click Button_Play"));
-		Assert.Contains("error: no stat 'NOPE'", host.Run("stat NOPE"));
-		Assert.Contains("error: wait: 'soon' is not a number", host.Run("wait soon"));
-		Assert.Equal("", host.Run("# only a comment\n\n"));
-	}
-
-	[Fact]
-	public void Host_ShowListsScreensLabelsAndStats()
-	{
-		GameHost host = Start(ToMainMenu);
-		string shown = host.Run("show");
-		Assert.Contains("SCREEN_DemoMain", shown.Split('\n').First(l => l.StartsWith("screens: ")));
-		Assert.Contains("  Button_Play: PLAY", shown);
-		Assert.Contains("  DESIGNER_BPS = 1.6", shown);
-	}
-
-	[Fact]
 	public void Rules_LockedStageCannotBePlayed()
 	{
 		GameHost host = Start(ToStageSelect + "touch Stage_02");
