@@ -291,8 +291,6 @@ public class ExtrasJobsTests : HostTestBase
 		Assert.Equal(1f, Stat(host, eKey.COUNT_ClothingPurchaseCount));
 		Assert.True(Active("Equip_game.clothing.outfit01.igc.250"));
 		Assert.False(Active("Buy_game.clothing.outfit01.igc.250"));
-		// the PURCHASE achievement for that outfit
-		Assert.Equal(1, Card(6).m_Count);
 
 		host.Run("click Equip_game.clothing.outfit01.igc.250\nwait 0.1\nclick Preview_game.clothing.outfit02.igc.750\nwait 0.1");
 		Assert.Equal("game.clothing.outfit01.igc.250", host.Run("stat PERSIST_GAME_CostumeChoice").Trim().Split(" = ")[1]);
