@@ -159,7 +159,7 @@ public class GameHost
 			case "input":
 				{
 					UIInput input = Component<UIInput>(Arg(a, 1));
-					input.value = Arg(a, 2);
+					input.value = a.Count > 2 ? a[2] : "";
 					input.Submit();
 				}
 				break;
@@ -331,7 +331,8 @@ public class GameHost
 	}
 
 	/// <summary>
-	/// The active screens, the text of every active label, and the stats that are set.
+	/// The active screens, the text of every active label, the IMGUI labels drawn in the last frame,
+	/// and the stats that are set.
 	/// </summary>
 	void Show()
 	{
@@ -357,6 +358,14 @@ public class GameHost
 		}
 		m_Out.WriteLine("screens: " + string.Join(", ", screens));
 		m_Out.Write("labels:\n" + labels);
+		if (GUI.HostLabels.Count > 0)
+		{
+			m_Out.WriteLine("gui labels:");
+			foreach (string text in GUI.HostLabels)
+			{
+				m_Out.WriteLine("  " + text);
+			}
+		}
 		m_Out.WriteLine("stats:");
 		foreach (eKey key in Enum.GetValues(typeof(eKey)))
 		{

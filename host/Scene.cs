@@ -43,6 +43,11 @@ public partial class Scene
 		BuildOnline();
 		BuildWidgets();
 
+		// The screens as the scene file holds them, made anew by each scene load
+		foreach (GameObject screen in m_Screens)
+		{
+			Engine.Keep(screen);
+		}
 		foreach (GameObject root in m_Roots)
 		{
 			root.SetActive(true);
@@ -50,13 +55,18 @@ public partial class Scene
 	}
 
 	/// <summary>
-	/// Application.LoadLevel: a new scene starts with its own screens and an empty back history.
+	/// Application.LoadLevel: a new scene starts with every screen made anew, its own screens shown
+	/// and an empty back history; the managers carry on.
 	/// </summary>
 	public void LoadLevel(string level)
 	{
 		GameObject[] screens;
 		if (m_LevelScreens.TryGetValue(level, out screens) && MenuManager.Instance)
 		{
+			foreach (GameObject screen in m_Screens)
+			{
+				Engine.MakeAnew(screen);
+			}
 			MenuManager.Instance.SwitchAllOffExcept(screens);
 			MenuManager.Instance.ClearHistory();
 		}

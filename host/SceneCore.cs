@@ -420,5 +420,6 @@ public partial class Scene
 		// What each scene name shows when it is loaded
 		m_LevelScreens["MenusLevelSelect"] = new[] { m_ScreenMain, m_MenuHeader };
 		m_LevelScreens["MenusStageSelect"] = new[] { m_ScreenStageSelect, m_MenuHeader };
+		m_LevelScreens["MenusInGameScreenOnly"] = new[] { m_ScreenHud };
 	}
 }

@@ -65,16 +65,17 @@ public partial class Scene
 		promo.m_ButtonLink = Button("Button_NewsLink", news, "", promo.ShowHTML5Overlay);
 		promo.m_ButtonLinkLabel = promo.m_ButtonLink.transform.Find("Label").GetComponent<UILabel>();
 
-		// The intro movie, then on to the menus
+		// The intro movie, then on to the menus; each press makes it anew
 		GameObject intro = Obj("PromoIntro", m_UI);
 		intro.SetActive(false);
 		CPromoButton movie = Add<CPromoButton>(intro);
 		movie.m_IntroMovieFilename = "intro.mp4";
 		movie.m_ButtonContinue = Button("Button_IntroContinue", intro, "CONTINUE");
 		movie.m_ButtonMainMenu = Button("Button_IntroMainMenu", intro, "MAIN MENU");
+		Engine.Keep(intro);
 		Button("Button_Intro", m_ScreenMain, "WATCH THE INTRO", () =>
 		{
-			intro.SetActive(false);
+			Engine.MakeAnew(intro);
 			intro.SetActive(true);
 		});
 	}

@@ -19,7 +19,8 @@ public class EventDelegate
 	}
 
 	/// <summary>
-	/// Runs the callback, unless its target object has been destroyed.
+	/// Runs the callback, unless its target object has been destroyed; an exception it throws is
+	/// logged, as Unity logs one thrown in a script.
 	/// </summary>
 	public void Execute()
 	{
@@ -28,7 +29,14 @@ public class EventDelegate
 		UnityEngine.Object target = m_Callback.Target as UnityEngine.Object;
 		if (!ReferenceEquals(target, null) && target == null)
 			return;
-		m_Callback();
+		try
+		{
+			m_Callback();
+		}
+		catch (System.Exception e)
+		{
+			UnityEngine.Debug.LogException(e);
+		}
 	}
 
 	/// <summary>

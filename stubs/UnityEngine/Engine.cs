@@ -13,7 +13,7 @@ namespace UnityEngine
 	/// coroutines waiting for WaitForFixedUpdate, Update, coroutines (null, WaitForSeconds, WWW), LateUpdate,
 	/// OnGUI, coroutines waiting for WaitForEndOfFrame, then the objects destroyed during the frame.
 	/// </summary>
-	public static class Engine
+	public static partial class Engine
 	{
 		/// <summary>The fixed frame step, in unscaled seconds.</summary>
 		public const float Step = 1f / 60f;
@@ -91,12 +91,15 @@ namespace UnityEngine
 				if (mb.m_Live && !mb.m_Destroyed) CallMessage(mb, "OnApplicationPause", paused);
 		}
 
-		/// <summary>OnApplicationQuit to every active, enabled script, then PlayerPrefs are written.</summary>
+		/// <summary>OnApplicationQuit to every active, enabled script, then PlayerPrefs are written, then
+		/// every object is destroyed (OnDisable, OnDestroy).</summary>
 		public static void Quit()
 		{
 			foreach (MonoBehaviour mb in s_Behaviours.ToArray())
 				if (mb.m_Live && !mb.m_Destroyed) CallMessage(mb, "OnApplicationQuit");
 			PlayerPrefs.Save();
+			foreach (GameObject go in s_Objects.ToArray())
+				if (go.transform.m_Parent == null) DestroyNow(go);
 		}
 
 		// ------------------------------------------------------------------ callbacks

@@ -460,8 +460,9 @@ public class ExtrasJobsTests : HostTestBase
 
 	static string LoginPanel(GameHost host)
 	{
-		host.Run("frames 1");
-		return string.Join("|", GUI.HostLabels);
+		string shown = host.Run("frames 1\nshow");
+		int start = shown.IndexOf("gui labels:");
+		return start < 0 ? "" : shown.Substring(start, shown.IndexOf("stats:", start) - start);
 	}
 
 	[Fact]
@@ -477,6 +478,8 @@ public class ExtrasJobsTests : HostTestBase
 		Assert.Contains("Username : sam", LoginPanel(host));
 		host.Run("gui Logout\nframes 1");
 		Assert.False(ParseManager.UserLoggedIn());
+		host.Run("click Button_ServerLogin\nclick Button_ServerLogin");
+		Assert.Contains("Username : No user", LoginPanel(host));
 
 		ParseManager.m_bLoggedIn = false;
 		host.Run("click Button_ServerLogin\nclick Button_ServerLogin\ngui Login\nguitext Username sam\nguitext Password secret\ngui Login");
@@ -530,6 +533,9 @@ public class ExtrasJobsTests : HostTestBase
 		Assert.Contains("Looking for:SCREEN_DemoMain", host.Run("click Button_Back\nwait 0.2\nclick Button_Intro\nwait 0.1"));
 		Assert.Contains("SCREEN_DemoMain", Screens(host));
 		Assert.False(Active("Button_IntroContinue"));
+		// each press makes the intro anew, so the movie plays again
+		Assert.Contains("Handheld.PlayFullScreenMovie(intro.mp4)", host.Run("click Button_Intro\nwait 0.1"));
+		Assert.Contains("SCREEN_DemoMain", Screens(host));
 	}
 
 	// ------------------------------------------------------------------ 8. session, analytics, ads, game centre

@@ -183,6 +183,13 @@ public class HostJobsTests : HostTestBase
 		Assert.True(Active("Sprite_Locked"));
 		Assert.False(Active("Button_PlayStage"));
 		Assert.False(Active("Button_Easy"));
+
+		// each scene load makes the screens anew: the title follows, the locked stage stays unplayable
+		host.Run("click Button_MainMenu\nwait 0.2");
+		Assert.Equal("MAIN MENU(Auto Built)", Text("Label_MenuTitle"));
+		host.Run("click Button_Play\nwait 0.2");
+		Assert.Equal("Moonlit Pier", Text("Label_StageName"));
+		Assert.False(Active("Button_PlayStage"));
 	}
 
 	[Fact]
@@ -196,10 +203,14 @@ public class HostJobsTests : HostTestBase
 	[Fact]
 	public void StageSelect_QuickPlayButtonPlaysItsLevel()
 	{
-		GameHost host = Start(ToMainMenu + "click Button_QuickPlay\nwait 1");
+		GameHost host = Start(ToStageSelect + "click Button_MainMenu\nwait 0.2\nclick Button_QuickPlay\nwait 1");
 		Assert.Contains("SCREEN_HUDStatic", Screens(host));
 		Assert.Equal(CLevelElement.eDifficulty.NORMAL, GameManager.Instance.m_LevelBeingPlayed.m_Difficulty);
 		Assert.Equal("Downtown", GameManager.Instance.m_LevelBeingPlayed.m_StageName);
+
+		// then PLAY on stage select plays the EASY level it shows
+		host.Run("click Button_Pause\nclick Button_PauseQuit\nwait 0.5\nclick Button_Play\nwait 0.2\nclick Button_PlayStage\nwait 1");
+		Assert.Equal(CLevelElement.eDifficulty.EASY, GameManager.Instance.m_LevelBeingPlayed.m_Difficulty);
 	}
 
 	// ------------------------------------------------------------------ 4. play
@@ -320,9 +331,12 @@ public class HostJobsTests : HostTestBase
 		Assert.True(PlayerPrefs.GetInt("LEVEL_Downtown_EASY_BestScore", 0) > 0);
 		Assert.Equal((int)CLevelElement.eLocked.UNLOCKED, PlayerPrefs.GetInt("LEVEL_Moonlit Pier_EASY_Locked", -1));
 
-		host.Run("click Button_ResultsContinue\nwait 0.2\nclick Button_Play\nwait 0.2\ntouch Stage_01");
+		// the stage select scene is loaded anew: it shows the saved best and rank, and PLAY
+		host.Run("click Button_ResultsContinue\nwait 0.2\nclick Button_Play\nwait 0.2");
 		Assert.NotEqual("0", Text("Label_HighScore"));
 		Assert.NotEqual("-", Text("Label_BestRank"));
+		Assert.True(Active("Button_PlayStage"));
+		Assert.False(Active("Sprite_Locked"));
 		host.Run("touch Stage_02");
 		Assert.Equal("Moonlit Pier", Text("Label_StageName"));
 		Assert.True(Active("Button_PlayStage"));
@@ -391,6 +405,9 @@ public class HostJobsTests : HostTestBase
 		host.Run("select Popup_EventLine EventTrack02\nwait 0.1");
 		Assert.Equal(1, GameManager.Instance.GetTrackManager().m_EditEventLine);
 
+		// an empty BPM throws in the script: it is logged and the designer goes on
+		host.Run("input Input_BPM\nwait 0.1");
+		Assert.IsType<FormatException>(Engine.Exceptions.Last());
 		host.Run("input Input_BPM 120\nwait 0.1");
 		Assert.Equal(2f, Stat(host, eKey.DESIGNER_BPS));
 
@@ -436,7 +453,8 @@ public class HostJobsTests : HostTestBase
 		string coins = Text("Label_Coins");
 		int best = GameManager.Instance.m_LevelBeingPlayed.m_BestScore;
 		float xp = CXPManager.Instance.m_XP;
-		host.Run("quit");
+		// quitting tears the scene down: OnDisable and OnDestroy run
+		Assert.Contains("Chartboost: destroy", host.Run("quit"));
 		Assert.True(host.HasQuit);
 
 		GameHost next = Start("wait 4.2\nclick SCREEN_Boot\nwait 0.2\nclick Button_Play\nwait 0.2\ntouch Stage_01");
