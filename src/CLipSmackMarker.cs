@@ -1,8 +1,8 @@
 /*
  * A kiss target that can be collected only during a window set by animation events: CanCollectKiss
  * opens it and CannotCollectKiss closes it. While the window is open, a touch start or touch down
- * on this object adds a collected heart and starts a short coroutine that destroys the object. A
- * touch start also plays a kiss sound through Master Audio.
+ * on this object closes the window, adds a collected heart and starts a short coroutine that
+ * destroys the object. A touch start also plays a kiss sound through Master Audio.
  */
 using UnityEngine;
 using System.Collections;
@@ -63,6 +63,7 @@ public class CLipSmackMarker : MonoBehaviour
 			Debug.Log ("SMACK ZONE:" + gameObject.name);
 			if (m_bCanTap)
 			{
+				m_bCanTap = false;
 				// A kiss counts toward the same hearts-collected stat as the heart markers.
 				CStats.Add(eKey.PERSIST_GAME_HeartsCollected, 1);
 				StartCoroutine("CollectedHeart");
@@ -80,6 +81,7 @@ public class CLipSmackMarker : MonoBehaviour
 			Debug.Log ("HOLD HEART:" + gameObject.name);
 			if (m_bCanTap)
 			{
+				m_bCanTap = false;
 				CStats.Add(eKey.PERSIST_GAME_HeartsCollected, 1);
 				StartCoroutine("CollectedHeart");
 			}

@@ -128,6 +128,7 @@ public class CPrizeManager : MonoBehaviour
 	{
 		MasterAudio.PlaySound("SFXRevealX");
 		m_WinningPrizes.Clear();
+		m_CashAward = 0;
 		CStats.SetValue(eKey.BOOL_ScratchCardBusted, true);
 	}
 

@@ -532,8 +532,8 @@ public class CScoring : MonoBehaviour
 	public void CalculateBonusCoins()
 	{
 
-		// Starts from coins earned during play, such as boop runs and life coin awards.
-		int _TotalCoinsRewarded = 	m_GameplayCoins;
+		// Starts from coins earned during play (boop runs, life coin awards) plus the coin card's bonus.
+		int _TotalCoinsRewarded = 	m_GameplayCoins + m_CompletionCoinBonus;
 		
 		if( m_bCompletionCoinGamblerReward )
 		{

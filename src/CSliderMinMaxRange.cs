@@ -36,8 +36,8 @@ public class CSliderMinMaxRange : MonoBehaviour
 
 		if (m_UISlider != null) 
 		{
-			// Example: current 30, min 10, max 110 gives 30 / 100 = 0.3.
-			m_UISlider.value = CurrentValue / (MaxValue - MinValue);
+			// Example: current 30, min 10, max 110 gives (30 - 10) / 100 = 0.2, read back as 30.
+			m_UISlider.value = (CurrentValue - MinValue) / (MaxValue - MinValue);
 		}
 	}
 

@@ -1591,14 +1591,13 @@ public class CTrackManager : MonoBehaviour
 		PopUpMarker(posType, CTrackSeqData.eEventType.Heart, m_ActiveTrack.m_Time);
 	}
 	
-	/// <summary>
-	/// Unlike the other events, this waits m_Time in real seconds from the start of the coroutine,
-	/// not until the track clock reaches it.
-	/// </summary>
 	private IEnumerator EVENT_ParticlesTrigger( CTrackSeqData.CEvent pEventMarker )
 	{
 		float t = pEventMarker.m_Time;
-		yield return new WaitForSeconds(t);
+		while(m_ActiveTrack.m_Time < t)
+		{
+			yield return _sync();
+		}
 
 		// Call the Particles
 		int posType = GetParticleTypeFromArg(pEventMarker);

@@ -597,12 +597,11 @@ public class ExtrasJobsTests : HostTestBase
 			Enumerable.Range(0, 5).Select(i => GameHost.FindActive("Digit_0" + i).GetComponent<UISprite>().spriteName));
 		Assert.Equal(1f, GameHost.FindActive("Slider_Health").GetComponent<UISlider>().value);
 
-		// the speed range: opening the slider writes min + (max - min) * (speed / (max - min))
-		Assert.Equal(1.85f, Stat(host, eKey.DESIGNER_BPS), 3);
-		Assert.Equal("1.85 / 4", Text("Label_SpeedRange"));
-		Assert.Equal(1.85f / 4, GameHost.FindActive("Bar_Speed").GetComponent<UISprite>().fillAmount, 3);
+		// the speed range: opening the slider keeps the speed; a drag moves it
+		Assert.Equal("1.6 / 4", Text("Label_SpeedRange"));
+		Assert.Equal(1.6f / 4, GameHost.FindActive("Bar_Speed").GetComponent<UISprite>().fillAmount, 3);
 		host.Run("drag Slider_Speed 10 0\nwait 0.1");
-		Assert.Equal(2.225f, Stat(host, eKey.DESIGNER_BPS), 3);
+		Assert.Equal(1.975f, Stat(host, eKey.DESIGNER_BPS), 3);
 
 		host.Run("select Popup_Costume game.clothing.outfit02.igc.750\nwait 0.1");
 		Assert.Equal("game.clothing.outfit02.igc.750", GameHost.FindActive("Sprite_Costume").GetComponent<UISprite>().spriteName);

@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The slips of issue 8, each through the host's scene and commands. Mends 1 (the chosen level is
+/// The slips of issues 8 and 12, each through the host's scene and commands. Mends 1 (the chosen level is
 /// played: HostJobsTests.StageSelect_QuickPlayButtonPlaysItsLevel), 2 (Facebook started:
 /// ExtrasJobsTests.Social_ConnectLikesTrailerAndPostsAreSent) and 8 for tap notes (a missed note
 /// counted once: ExtrasJobsTests.Cards_AndDecksAreSavedAndRestoredAndTheChosenDeckPlays) are
@@ -110,5 +110,51 @@ public class SlipsTests : HostTestBase
 		float missed = Stat(host, eKey.PERSIST_GAME_MissedNotes);
 		host.Run("frames 80");
 		Assert.Equal(missed + 4, Stat(host, eKey.PERSIST_GAME_MissedNotes));
+	}
+
+	// ================================================================== issue 12
+
+	[Fact]
+	public void CoinBonusCardAddsItsCoinsToTheBonusCoins()
+	{
+		// Lucky Penny (card 12, +10 coins) alone in deck 1; the song plays out untapped
+		GameHost host = StartWithCards("0,0,0,0,0,0,0,0,0,1,1,1,1,0,0,0,0,0,0,0,0,0,", "12,-1,-1,-1,",
+			ToStageSelect + "click Button_PlayStage\nwait 25");
+		Assert.Equal(10, CScoring.Instance.m_TotalBonusCoins);
+		Assert.Equal(10f, Stat(host, eKey.PERSIST_GAME_CURRENCY01));
+	}
+
+	[Fact]
+	public void ParticleEventFiresWhenTheTrackReachesItsTime()
+	{
+		// the row-12 kiss (PARTICLES FX01) is due 6.0 s into the track, 380 frames after PLAY
+		GameHost host = Start(ToStageSelect + "click Button_PlayStage\nframes 370");
+		Assert.False(Active("Kiss(Clone)"));
+		host.Run("frames 15");
+		Assert.True(Active("Kiss(Clone)"));
+	}
+
+	[Theory]
+	[InlineData("frames 420\ntouch Kiss(Clone)")]		// touched with its window open
+	[InlineData("frames 400\ntouch Kiss(Clone) 0.5")]	// held from before its window opens
+	public void OneTouchOnAKissCountsOneHeart(string touch)
+	{
+		GameHost host = Start(ToStageSelect + "click Button_PlayStage\n" + touch);
+		Assert.Equal(1f, Stat(host, eKey.PERSIST_GAME_HeartsCollected));
+	}
+
+	[Fact]
+	public void OpeningTheSpeedSliderKeepsTheSpeed()
+	{
+		GameHost host = Start(ToMainMenu + "click Button_Options\nwait 0.3\nclick Button_StatWidgets\nwait 0.2");
+		Assert.Equal(1.6f, Stat(host, eKey.DESIGNER_BPS), 3);
+	}
+
+	[Fact]
+	public void CoinPrizeAfterABustIsCollectedAlone()
+	{
+		GameHost host = Start(ToMainMenu + "click Button_Scratchcard\nwait 0.3\nselect Popup_Prize PRIZE_150_COINS\nclick Button_Scratch\nclick Button_Bust\n" +
+			"select Popup_Prize PRIZE_300_COINS\nclick Button_Scratch\nclick Button_CollectPrizes\nwait 0.3\nclick Button_Collect\nwait 0.1");
+		Assert.Equal(300f, Stat(host, eKey.PERSIST_GAME_CURRENCY01));
 	}
 }
