@@ -42,6 +42,7 @@ namespace UnityEngine
 			s_Behaviours.Clear();
 			s_PendingDestroy.Clear();
 			s_Coroutines.Clear();
+			s_Kept.Clear();
 			Exceptions.Clear();
 			Time.HostReset();
 			Random.InitState(0);

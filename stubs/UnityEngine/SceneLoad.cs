@@ -11,7 +11,7 @@ namespace UnityEngine
 {
 	public static partial class Engine
 	{
-		sealed class KeptObject
+		internal sealed class KeptObject
 		{
 			public GameObject m_Object;
 			public string m_Name;
@@ -20,7 +20,7 @@ namespace UnityEngine
 			public object[][] m_Fields;
 		}
 
-		static readonly Dictionary<GameObject, List<KeptObject>> s_Kept = new Dictionary<GameObject, List<KeptObject>>();
+		internal static readonly Dictionary<object, List<KeptObject>> s_Kept = new Dictionary<object, List<KeptObject>>(ReferenceEqualityComparer.Instance);
 		static readonly MethodInfo s_MemberwiseClone = typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic);
 
 		/// <summary>Records the tree under root as it is now, for MakeAnew.</summary>
