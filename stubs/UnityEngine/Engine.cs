@@ -197,16 +197,23 @@ namespace UnityEngine
 			if (c.m_Destroyed) return;
 			if (c is MonoBehaviour mb)
 			{
-				if (mb.m_Live)
-				{
-					mb.m_Live = false;
-					CallMessage(mb, "OnDisable");
-				}
-				mb.StopAllCoroutines();
-				if (mb.m_Awoken) CallMessage(mb, "OnDestroy");
+				EndScript(mb);
 				RemoveRef(s_Behaviours, mb);
 			}
 			c.m_Destroyed = true;
+		}
+
+		/// <summary>A script's end, as its object is destroyed: OnDisable if it is live, its coroutines
+		/// stopped, OnDestroy if it has woken.</summary>
+		internal static void EndScript(MonoBehaviour mb)
+		{
+			if (mb.m_Live)
+			{
+				mb.m_Live = false;
+				CallMessage(mb, "OnDisable");
+			}
+			mb.StopAllCoroutines();
+			if (mb.m_Awoken) CallMessage(mb, "OnDestroy");
 		}
 
 		/// <summary>Removes by reference (Object.Equals treats every destroyed object as equal).</summary>

@@ -73,12 +73,7 @@ namespace UnityEngine
 				{
 					Component c = k.m_Components[i];
 					MonoBehaviour mb = c as MonoBehaviour;
-					if (mb != null && !mb.m_Destroyed)
-					{
-						if (mb.m_Live) CallMessage(mb, "OnDisable");
-						mb.StopAllCoroutines();
-						if (mb.m_Awoken) CallMessage(mb, "OnDestroy");
-					}
+					if (mb != null && !mb.m_Destroyed) EndScript(mb);
 					else if (c.m_Destroyed && mb != null) s_Behaviours.Add(mb);
 					c.m_Destroyed = c.m_DestroyPending = false;
 					if (mb != null) mb.m_Live = mb.m_Awoken = mb.m_Started = false;
