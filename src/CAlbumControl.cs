@@ -62,12 +62,15 @@ public class CAlbumControl : MonoBehaviour {
 	/// is never destroyed because it is a shared asset.
 	/// </summary>
 	void OnDisable() {
+		// Disabling stops the running load, so it no longer blocks the next one.
+		m_bStillLoading = false;
 		if(m_CardIcon)
 		{
 			if(m_CardIcon.mainTexture != m_CardBackDefault)
 			{
 				DestroyImmediate(m_CardIcon.mainTexture,true);
 				m_CardIcon.mainTexture = m_CardBackDefault;
+				m_LastLoadedFilename = "";
 			}
 		}
 	}
@@ -369,8 +372,6 @@ public class CAlbumControl : MonoBehaviour {
 	{
 		Debug.Log ("DECK CARD:" + pCardDisplay.m_pCard.m_Type);
 		
-		// Both checks read m_CurrentCard again, so a selection made in the first block is seen by
-		// the second.
 		if(CCardManager.Instance.m_CurrentCard.m_Type == CCard.eType.EMPTY_SLOT)
 		{
 			CCardManager.Instance.m_CurrentCard = pCardDisplay.m_pCard;	
@@ -379,8 +380,7 @@ public class CAlbumControl : MonoBehaviour {
 			
 			DeckCardPreview(pCardDisplay);
 		}
-		
-		if(CCardManager.Instance.m_CurrentCard.m_Type != CCard.eType.EMPTY_SLOT)
+		else if(CCardManager.Instance.m_CurrentCard.m_Type != CCard.eType.EMPTY_SLOT)
 		{
 			if(CCardManager.Instance.IsCardAssignedToDeck(CCardManager.Instance.m_CurrentCard) == true)
 			{
@@ -638,6 +638,7 @@ public class CAlbumControl : MonoBehaviour {
 	IEnumerator AsyncTextureLoad()
 	{			
 		string thumblessFilename;
+		CCard pLoadingCard = m_pCard;
 		
 		// Substring(6) drops the first six characters of the streamed name, so names shorter than
 		// six characters throw. The iPhone build reads files with an "IPHONE_" prefix.
@@ -682,7 +683,8 @@ public class CAlbumControl : MonoBehaviour {
 					m_CardIcon.mainTexture = m_CardBackDefault;
 				}
 				
-				m_CardIcon.mainTexture = imgTexture;
+				if(m_CardIcon)
+					m_CardIcon.mainTexture = imgTexture;
 				
 				if(m_CardIconCloseUp)
 				{
@@ -697,8 +699,11 @@ public class CAlbumControl : MonoBehaviour {
 			m_LastLoadedFilename = thumblessFilename;
 			}   
 			
-		// Always cleared at the end, so the next SetIconTexture call can start a load.
+		// Always cleared at the end, so the next SetIconTexture call can start a load; a card
+		// selected while this one loaded is loaded now.
 		m_bStillLoading = false;
+		if(m_pCard != pLoadingCard)
+			SetIconTexture(m_pCard);
 		
 
 	}
@@ -709,8 +714,8 @@ public class CAlbumControl : MonoBehaviour {
 		{
 			m_pCard = pCard;
 			
-			// Ignores new requests while a load is running, but m_pCard is still updated, so that
-			// load uses the newest card once its request finishes.
+			// Ignores new requests while a load is running, but m_pCard is still updated, so the
+			// newest card is loaded once the running load finishes.
 			if(m_bStillLoading == false)
 			{
 				m_bStillLoading = true;
