@@ -26,6 +26,7 @@ public	UISprite[]		m_AchievementFrame;
 public 	Color			m_CardCountColor;
 public bool				m_bStreamAsset;
 public	UISprite[] 	m_CardCountMeter;	// 5-Stars
+private	Texture			m_Placeholder;		// Inspector texture, a shared asset
 
 public				string				m_NormalEmpty;
 public				string				m_NormalFull;
@@ -39,6 +40,7 @@ public				string				m_AchievementFull;
 	{	// Streamed Asset
 		// Queues one streamed texture load, which Update starts and then clears.
 		m_bStreamAsset=true;
+		m_Placeholder = m_CardImage ? m_CardImage.mainTexture : null;
 	}
 	
 	//-------------------------------------------------------------------------------------
@@ -289,8 +291,11 @@ public				string				m_AchievementFull;
 					
 		if(m_CardImage)
 		{
-			// The old texture is destroyed so repeated loads do not pile up in memory.
-			Object.DestroyImmediate(m_CardImage.mainTexture,true);
+			// The old texture is destroyed so repeated loads do not pile up in memory; the
+			// placeholder is kept for the other displays.
+			if(m_CardImage.mainTexture != m_Placeholder)
+			{	Object.DestroyImmediate(m_CardImage.mainTexture,true);
+			}
 			m_CardImage.mainTexture = null;
 		}
 		

@@ -217,8 +217,8 @@ public class CCardManager : MonoBehaviour {
 		
 		float val = pCard.m_Val01;
 		
-		//if we have 5 copies of the same card we get it's val02
-		if (pCard.m_Count == 5) 
+		//if we have 5 or more copies of the same card we get it's val02
+		if (pCard.m_Count >= 5) 
 		{
 			val = (float)pCard.m_Val02;
 		}
@@ -878,7 +878,7 @@ public class CCardManager : MonoBehaviour {
 			if (filter == eDeckFilter.MISC)
 			{
 				//MISC is everything
-				CCard[] cards = GetBestCardsOfTypeSetABCDE(filter, m_CommonCards, m_UncommonCards, m_RareCards, m_VeryRareCards, m_BoopCards);
+				CCard[] cards = GetBestCardsOfTypeSetABCDE(filter, m_BoopCards, m_VeryRareCards, m_RareCards, m_UncommonCards, m_CommonCards);
 				
 				//pick the top 4 cards we have...
 				
@@ -906,7 +906,7 @@ public class CCardManager : MonoBehaviour {
 			}
 			else
 			{
-				CCard[] cards = GetBestCardsOfTypeSetABCDE(filter, m_CommonCards, m_UncommonCards, m_RareCards, m_VeryRareCards, m_BoopCards);
+				CCard[] cards = GetBestCardsOfTypeSetABCDE(filter, m_BoopCards, m_VeryRareCards, m_RareCards, m_UncommonCards, m_CommonCards);
 				
 				//pick the top 4 cards we have...
 				

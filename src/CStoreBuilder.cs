@@ -115,8 +115,7 @@ public class CStoreBuilder : MonoBehaviour
 			{
 				// Filter
 				bool bAddItem = false;
-				// ALL and unknown filters add nothing, so a builder left on ALL always shows an
-				// empty list.
+				// ALL adds every item; unknown filters add nothing.
 				switch( m_IAPFilter )
 				{
 				
@@ -147,6 +146,8 @@ public class CStoreBuilder : MonoBehaviour
 					}
 					break;
 				case eFilter.ALL:
+					bAddItem = true;
+					break;
 				default:
 					break;
 				}

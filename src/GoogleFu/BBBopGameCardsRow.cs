@@ -1,3 +1,4 @@
+using System.Globalization;
 namespace GoogleFu{
 	[System.Serializable]
 	public class BBBopGameCardsRow {
@@ -53,23 +54,22 @@ namespace GoogleFu{
 			_RARITY = __RARITY;
 			_ABILITYEN = __ABILITYEN;
 			float __VAL1_out;
-			// Parsing follows the current culture, so "1.5" can fail, or read differently, where
-			// the decimal separator is a comma.
-			if(float.TryParse(__VAL1, out __VAL1_out)){
+			// The sheet writes dotted decimals, so they are read the same in every culture.
+			if(float.TryParse(__VAL1, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out __VAL1_out)){
 				_VAL1 = __VAL1_out;
 			}
 			else{
 				UnityEngine.Debug.LogError("Failed To Convert VAL1 string: " + __VAL1 + " to float");
 			}
 			float __VAL2_out;
-			if(float.TryParse(__VAL2, out __VAL2_out)){
+			if(float.TryParse(__VAL2, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out __VAL2_out)){
 				_VAL2 = __VAL2_out;
 			}
 			else{
 				UnityEngine.Debug.LogError("Failed To Convert VAL2 string: " + __VAL2 + " to float");
 			}
 			float __BASE_out;
-			if(float.TryParse(__BASE, out __BASE_out)){
+			if(float.TryParse(__BASE, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out __BASE_out)){
 				_BASE = __BASE_out;
 			}
 			else{
