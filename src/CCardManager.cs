@@ -616,6 +616,8 @@ public class CCardManager : MonoBehaviour {
 			
 		}
 		
+		// the draws took their cards out of the rarity lists, so they are sorted anew
+		OrderCards();
 	}
 	
 	void ProcessStarterPackCardsForAlbum()
