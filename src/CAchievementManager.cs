@@ -140,13 +140,12 @@ public class CAchievementManager : MonoBehaviour
         //master audio
         if( m_OverlayNotificationPrefab)
         {
-            // Plays on every call while the queue is non-empty, not just when an entry is
-            // dequeued.
-            MasterAudio.PlaySound("SFXAchievement",1,null,0,null, false, false);
-            
             // can have many achievements - once done fade overlay
             if( m_MinimumDisplayTime < 0.5f )
             {
+                // Played once for each entry taken from the queue.
+                MasterAudio.PlaySound("SFXAchievement",1,null,0,null, false, false);
+                
                 // get the achievement
                 CAchievement Ach = m_Notifications.Dequeue();
         

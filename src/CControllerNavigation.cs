@@ -98,7 +98,7 @@ public class CControllerNavigation : MonoBehaviour
 			bSelection=true;
 		}
 
-		if( bSelection )
+		if( bSelection && m_Buttons != null && m_Buttons.Length > 0 )
 		{
 			Select ();
 		}
@@ -106,7 +106,7 @@ public class CControllerNavigation : MonoBehaviour
 #if UNITY_ANDROID
 		if( Application.platform == RuntimePlatform.Android )
 		{
-			if(Input.GetKey(KeyCode.Escape) )
+			if(Input.GetKeyDown(KeyCode.Escape) )
 			{
 				if( m_bBackButtonExitsApp )
 				{

@@ -10,7 +10,7 @@ public class CGetBPM : MonoBehaviour
 	public UILabel m_UILabel;
 
 	// Use this for initialization
-	void Start () 
+	void Awake () 
 	{
 		m_UILabel = gameObject.GetComponent<UILabel>();
 	}

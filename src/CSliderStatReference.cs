@@ -33,7 +33,7 @@ public class CSliderStatReference : MonoBehaviour
 		
 		if (m_UISlider != null) 
 		{
-			m_UISlider.value = CurrentValue / (MaxValue - MinValue);
+			m_UISlider.value = (CurrentValue - MinValue) / (MaxValue - MinValue);
 		}
 	}
 	
@@ -45,12 +45,13 @@ public class CSliderStatReference : MonoBehaviour
 		}
 		else if( m_UISlider != null )
 		{
-			float fValue = Mathf.Lerp( MinValue, MaxValue, CurrentValue );	
+			// The stat's place in its range gives the factor, so the stat is only held within min..max.
+			float fValue = Mathf.Lerp( MinValue, MaxValue, (CurrentValue - MinValue) / (MaxValue - MinValue) );	
 			CStats.SetValue( m_CurrentStatName, fValue );
 
-			// Moves 10% of the remaining gap each frame, so the slider eases toward the target
-			// instead of jumping.
-			m_UISlider.value = Mathf.Lerp( m_UISlider.value, CurrentValue, 0.1f);
+			// Moves 10% of the remaining gap each frame, so the slider eases toward the stat's place
+			// in its range instead of jumping.
+			m_UISlider.value = Mathf.Lerp( m_UISlider.value, (fValue - MinValue) / (MaxValue - MinValue), 0.1f);
 		}
 		else if( m_UISprite != null )
 		{

@@ -21,9 +21,9 @@ public class CStatReference : MonoBehaviour
 	
 
 	/// <summary>
-	/// m_BaseAlpha is captured once here.
+	/// m_BaseAlpha is captured once here, before the first OnEnable.
 	/// </summary>
-	void Start()
+	void Awake()
 	{
 		m_UILabel = this.gameObject.GetComponent<UILabel> ();
 		m_UISlider = this.gameObject.GetComponent<UISlider> ();

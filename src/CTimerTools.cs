@@ -44,7 +44,10 @@ public class CTimerTools : MonoBehaviour
 		{
 			Debug.Log("NO PAUSE CONTROLLER IN SCENE!");
 		}
-		m_PauseController = pauseController.GetComponent<SWP_TimeGroupController>();
+		else
+		{
+			m_PauseController = pauseController.GetComponent<SWP_TimeGroupController>();
+		}
 	}
 	
 	void Update()
