@@ -25,10 +25,10 @@ public class AnalogClock: MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 	  t += Time.deltaTime;
-    // t sums frame times, and once it passes one second a tick fires and t restarts at zero.
+    // t sums frame times, and once it passes one second a tick fires and t keeps the excess.
     if (t>1.0f) {
       UpdateSeconds();
-      t = 0.0f;
+      t -= 1.0f;
     }
 	}
 

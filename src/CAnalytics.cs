@@ -43,7 +43,7 @@ public class CAnalytics : MonoBehaviour
 	{
 		if( Mixpanel.SuperProperties.ContainsKey( key ) )
 		{
-			Mixpanel.SuperProperties[key] = Application.platform.ToString();
+			Mixpanel.SuperProperties[key] = value;
 		}
 		else
 		{

@@ -22,13 +22,10 @@ public class CPromotionQuery : MonoBehaviour
 	public bool m_bNoNews;
 
 	/// <summary>
-	/// The fetch starts only once, in Start. Re-enabling resets the flags and the alpha but does
-	/// not fetch again.
+	/// The fetch starts in OnEnable, so each enable resets the flags and the alpha and fetches again.
 	/// </summary>
 	void Start()
 	{
-		StopCoroutine ("PullData");
-		StartCoroutine( "PullData" );
 
 	}
 
@@ -41,7 +38,8 @@ public class CPromotionQuery : MonoBehaviour
 		// The banner stays invisible until the image has downloaded.
 		m_Widget.alpha = 0f;
 		
-		
+		StopCoroutine ("PullData");
+		StartCoroutine( "PullData" );
 	}
 
 	void OnDisable()
@@ -66,6 +64,14 @@ public class CPromotionQuery : MonoBehaviour
 			yield return null;
 		}
 		
+		// A failed query (offline, no such record) leaves nothing to show.
+		if (queryTask.IsFaulted || queryTask.IsCanceled) 
+		{
+			m_bNoNews 		= true;
+			m_bWaitForNews 	= false;
+			yield break;
+		}
+		
 		ParseObject promotion = queryTask.Result;
 		
 		m_UpdatedAt 		= promotion.UpdatedAt.ToString();
@@ -80,14 +86,21 @@ public class CPromotionQuery : MonoBehaviour
 			yield break;	
 		}
 		
-		// The timestamp is stored before the image loads, so a promotion counts as seen even if
-		// the download is still pending.
-		CSessionManager.Instance.m_LastNewsArticleUpdate = m_UpdatedAt ;
 		m_Url 			= promotion.Get<string>("url");
 		m_ButtonText 	= promotion.Get<string>("button");
 		ParseFile promoImageFile 		= promotion.Get<ParseFile>("image");
 		WWW promoImageRequest   = new WWW(promoImageFile.Url.ToString());
 		yield return promoImageRequest;    
+		// A failed download shows nothing, and the promotion is not yet seen.
+		if( promoImageRequest.error != null )
+		{
+			m_bNoNews 		= true;
+			m_bWaitForNews 	= false;
+			yield break;
+		}
+		// The timestamp is stored once the image has loaded, so a promotion counts as seen only
+		// when it is shown.
+		CSessionManager.Instance.m_LastNewsArticleUpdate = m_UpdatedAt ;
 		m_Texture = promoImageRequest.texture;
 		m_Widget.alpha = 1.0f;
 		

@@ -187,8 +187,9 @@ public class CSessionManager : MonoBehaviour {
     }
 
     void Update() {
-        // GetKey is true on every frame while T is held. Keys are deleted only when the end-time
-        // key exists, and the news-article key is never deleted.
+        // A debug reset, in the editor only. GetKey is true on every frame while T is held. Keys
+        // are deleted only when the end-time key exists, and the news-article key is never deleted.
+#if UNITY_EDITOR
         if( Input.GetKey( "t" ) ) {
             if( PlayerPrefs.HasKey( "TIME_PreviousSessionEndTime" ) ) {
                 Debug.Log( "Delete CSessionManager Keys" );
@@ -202,5 +203,6 @@ public class CSessionManager : MonoBehaviour {
                 Debug.Log( "CSessionManager Keys are Deleted" );
             }
         }
+#endif
     }
 }

@@ -250,6 +250,7 @@ public class CSocialManager : MonoBehaviour
 		 tex.Apply();
 		
 		byte[] screenshot = tex.EncodeToPNG();
+		Destroy( tex );
 		
 		var wwwForm = new WWWForm();
 		// The PNG goes in a multipart form field named image, which is posted to the player's
@@ -299,7 +300,7 @@ public class CSocialManager : MonoBehaviour
 		FbDebug.Log("appRequestCallback");
 		if (result != null)
 		{
-			var responseObject = Json.Deserialize(result.Text) as Dictionary<string, object>;
+			var responseObject = Json.Deserialize(result.Text) as Dictionary<string, object> ?? new Dictionary<string, object>();
 			object obj = 0;
 			// A "cancelled" key means the player closed the dialog; a "request" key means it was
 			// sent, and its time is recorded.
@@ -329,8 +330,11 @@ public class CSocialManager : MonoBehaviour
 		FB.API("/me/scores", Facebook.HttpMethod.POST, OnScoreCallback, scoreData); 
 		ScoreBrag("Has a new High Score of " + score.ToString() );
 		
+#if UNITY_EDITOR
+		// In the editor only: each post raises the stored score by 10.
 		score += 10;
 		CStats.SetValue(eKey.PERSIST_GAME_PlayerScore, score);
+#endif
 	}
 
 	void OnScoreCallback(FBResult r)
