@@ -79,7 +79,7 @@ public class MenuFindsTests : HostTestBase
 	[Fact]
 	public void TimerToolsStartInASceneWithoutAPauseController()
 	{
-		new GameHost();
+		// an empty scene
 		Engine.Reset();
 		GameObject go = new GameObject("Timers");
 		go.AddComponent<SWP_TimedGameObject>();
