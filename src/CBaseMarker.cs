@@ -151,8 +151,8 @@ public class CBaseMarker : MonoBehaviour {
             
                     // End position is not used to move the note; the per-frame positioning
                     // computes position from time.
-                    m_EndPos.x = -512;
-                    m_EndPos.y = m_StartPos.y;
+                    m_EndPos.x = m_StartPos.x;
+                    m_EndPos.y = -512;
                     break;
             }
         }
@@ -163,6 +163,7 @@ public class CBaseMarker : MonoBehaviour {
             {
                 // get start and end positions
                 float fSpace = GameManager.Instance.GetTrackManager().m_HPosXFormRef[0].localPosition.y; // 0'th track
+                m_StartPos.x = -512;
                 m_StartPos.y = fSpace - (GameManager.Instance.GetTrackManager().m_TrackVerticalSpacing * 4);
                 
                 m_EndPos.x = 512;
@@ -170,12 +171,12 @@ public class CBaseMarker : MonoBehaviour {
             }
             else
             {
-                float fSpaceVertical = GameManager.Instance.GetTrackManager().m_HPosXFormRef[0].localPosition.x; // 0'th track
+                float fSpaceVertical = GameManager.Instance.GetTrackManager().m_VPosXFormRef[0].localPosition.x; // 0'th track
                 m_StartPos.y = 512;
                 m_StartPos.x = fSpaceVertical;
         
-                m_EndPos.x = -512;
-                m_EndPos.y = m_StartPos.y;
+                m_EndPos.x = m_StartPos.x;
+                m_EndPos.y = -512;
                 
             }
         }

@@ -75,9 +75,12 @@ public class CBreadcrumbMovement : CBaseMarker {
             }
 
             // found it, make it this one visible up ahead
+            // An earlier match replaced by this one is unmarked, so another node can still claim it.
+            if ( pResult != null )
+            {
+                pResult.m_bIsLinked = false;
+            }
             pResult = node;
-            // Marking stays even if a later match replaces this one, so an earlier match can be
-            // left marked but unused.
             pResult.m_bIsLinked = true;  // mark it as linked since this one will be setting it...
         }
 
@@ -107,6 +110,7 @@ public class CBreadcrumbMovement : CBaseMarker {
         m_bIsHead = false;
         m_bIsTail = false;
         m_bIsLinked = false;
+        m_CurvedLine.gameObject.SetActive(true);
 
         // set the pieces so that each node knows what to do - there is always a head, there is always a tail...
         // set the size of the sprite bigger for head and smaller for that ones in the middle
@@ -216,7 +220,7 @@ public class CBreadcrumbMovement : CBaseMarker {
 
         // node -> godfather (our peri node)
         // HOWEVER ... CONVERT THE END POSTION INTO ONE THAT IS REALITIVE JUST WITH PARENT FOR ORG OF THE LINE
-        if( m_Track > 3)
+        if( m_Track > 3 && m_Track < 8)
         {
             // update the new positions to do the S and not the stairs or any other type of pattern
             float x = end.x*m_VerticalSnakeCtrlPoints[0].x;

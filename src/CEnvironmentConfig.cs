@@ -52,15 +52,15 @@ public class CEnvironmentConfig : MonoBehaviour
 			GameObject obj = Instantiate(Resources.Load (envModel, typeof(GameObject))) as GameObject;
 			m_SceneListToDestroy.Add(obj);
 			obj.transform.parent = gameObject.transform;
+		}
 
-			if (m_PostProcessGrey)
-			{
-				m_PostProcessGrey.enabled = GameManager.Instance.m_LevelBeingPlayed.m_bBlackAndWhite;
-			}
-			if (m_PostProcessLED)
-			{
-				m_PostProcessLED.enabled = GameManager.Instance.m_LevelBeingPlayed.m_bPixelate;
-			}
+		if (m_PostProcessGrey)
+		{
+			m_PostProcessGrey.enabled = GameManager.Instance.m_LevelBeingPlayed.m_bBlackAndWhite;
+		}
+		if (m_PostProcessLED)
+		{
+			m_PostProcessLED.enabled = GameManager.Instance.m_LevelBeingPlayed.m_bPixelate;
 		}
 	}
 

@@ -96,8 +96,11 @@ public class CMarkers : CBaseMarker
 				HoldMarker();
 				break;
 			
-			// Any state other than zoom or hold, including END_TRACK, starts the zoom again on the
-			// next frame.
+			// A finished marker stays out of play.
+			case eState.END_TRACK:
+				break;
+			
+			// Any state other than zoom, hold or end starts the zoom again on the next frame.
 			default:
 				m_State = eState.ZOOM_IN;
 				break;

@@ -149,7 +149,7 @@ public class CScoring : MonoBehaviour
 			
 			if( pCard.m_Count > 4 )
 			{
-				m_bDarkComboPoisonRate = 1.0f + (pCard.m_Val02);
+				m_bDarkComboPoisonRate = 1.0f + (pCard.m_Val02 / 100.0f);
 			}
 		}
 	}		

@@ -58,7 +58,8 @@ public class CTapZoneHandler : MonoBehaviour
 		if ( Physics.Raycast( ray.origin, ray.direction, out hitInfos, System.Single.MaxValue, (int)mask ) )
 		{
 			EasyTouch.SetCurrentPickedObject( gesture.fingerIndex, hitInfos.collider.gameObject );
-			AreWeHoldingForNote(gesture);
+			if(hitInfos.collider.gameObject == gameObject)
+				AreWeHoldingForNote(gesture);
 		}
 	}
 	
@@ -150,9 +151,10 @@ public class CTapZoneHandler : MonoBehaviour
 			}
 		}
 		
-		// Ending a drag also counts as a release, so a held note's tail can be triggered without a
-		// separate touch up.
-		AreWeReleasingForNote();
+		// Ending a drag on this zone also counts as a release, so a held note's tail can be
+		// triggered without a separate touch up.
+		if(gesture.pickObject == gameObject)
+			AreWeReleasingForNote();
 	}
 	
 	private void HoldNoteFX()

@@ -1240,12 +1240,12 @@ public class GameManager : MonoBehaviour
                             {
                                 m_PlayerAnimEvents[0] = m_LevelToLoad.m_AnimationEvents[0];
                             }
-                            if (m_LevelToLoad.m_AnimationEvents[1] != null)
+                            if ((m_LevelToLoad.m_AnimationEvents.Length > 1) && (m_LevelToLoad.m_AnimationEvents[1] != null))
                             {
                                 m_PlayerAnimEvents[1] = m_LevelToLoad.m_AnimationEvents[1];
                             }
                             if 
-                            (m_LevelToLoad.m_AnimationEvents[2] != null)
+                            ((m_LevelToLoad.m_AnimationEvents.Length > 2) && (m_LevelToLoad.m_AnimationEvents[2] != null))
                             {
                                 m_PlayerAnimEvents[2] = m_LevelToLoad.m_AnimationEvents[2];
                             }
@@ -1293,8 +1293,8 @@ public class GameManager : MonoBehaviour
                 SetState(GameManager.eGameState.GAME_FAILED);
                 //Trigger failure animation..
                 AnimEvent(0, "EVENT_BIGStumble", true, m_P1AnimQ, m_P1FacialAnimQ);
-                AnimEvent(0, "EVENT_BIGStumble", true, m_P1AnimQ, m_P1FacialAnimQ);
-                AnimEvent(0, "EVENT_BIGStumble", true, m_P1AnimQ, m_P1FacialAnimQ);
+                AnimEvent(1, "EVENT_BIGStumble", true, m_P2AnimQ, m_P2FacialAnimQ);
+                AnimEvent(2, "EVENT_BIGStumble", true, m_P3AnimQ, m_P3FacialAnimQ);
 
                 FireGameEvent(CGameEvents.eType.LEVEL_FAIL, "ZERO HEALTH");
             }
