@@ -217,7 +217,7 @@ public class CSustainMarkerMovement : CBaseMarker
 		
 		// Missed once the tail passes the kill zone; m_bIsInPlay keeps this from rating and
 		// counting the miss again on later frames.
-		float curr = posEnd.x + transform.position.x;
+		float curr = posEnd.x;
 		if(curr > GameManager.Instance.GetTrackManager().m_KillZonePositionX && m_bIsInPlay)
 		{
 			Missed();

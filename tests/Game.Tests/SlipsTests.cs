@@ -104,9 +104,9 @@ public class SlipsTests : HostTestBase
 	[Fact]
 	public void UntappedTrailNotesAreEachMissedOnce()
 	{
-		// nothing tapped; between these frames the trail notes of rows 25 to 28 pass the tap zones
+		// nothing tapped; between these frames the trail notes of rows 26 to 29 pass the tap zones
 		GameHost host = new GameHost();
-		host.Run(ToStageSelect + "click Button_PlayStage\nframes 650");
+		host.Run(ToStageSelect + "click Button_PlayStage\nframes 660");
 		float missed = Stat(host, eKey.PERSIST_GAME_MissedNotes);
 		host.Run("frames 80");
 		Assert.Equal(missed + 4, Stat(host, eKey.PERSIST_GAME_MissedNotes));
