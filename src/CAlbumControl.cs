@@ -681,10 +681,8 @@ public class CAlbumControl : MonoBehaviour {
 						DestroyImmediate(m_CardIcon.mainTexture,true);
 					}
 					m_CardIcon.mainTexture = m_CardBackDefault;
-				}
-				
-				if(m_CardIcon)
 					m_CardIcon.mainTexture = imgTexture;
+				}
 				
 				if(m_CardIconCloseUp)
 				{

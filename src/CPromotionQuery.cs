@@ -22,13 +22,8 @@ public class CPromotionQuery : MonoBehaviour
 	public bool m_bNoNews;
 
 	/// <summary>
-	/// The fetch starts in OnEnable, so each enable resets the flags and the alpha and fetches again.
+	/// Each enable resets the flags and the alpha and fetches again.
 	/// </summary>
-	void Start()
-	{
-
-	}
-
 	void OnEnable()
 	{
 		m_bWaitForNews 	= true;

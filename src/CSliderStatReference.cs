@@ -46,12 +46,13 @@ public class CSliderStatReference : MonoBehaviour
 		else if( m_UISlider != null )
 		{
 			// The stat's place in its range gives the factor, so the stat is only held within min..max.
-			float fValue = Mathf.Lerp( MinValue, MaxValue, (CurrentValue - MinValue) / (MaxValue - MinValue) );	
+			float fPlace = Mathf.Clamp01( (CurrentValue - MinValue) / (MaxValue - MinValue) );
+			float fValue = Mathf.Lerp( MinValue, MaxValue, fPlace );	
 			CStats.SetValue( m_CurrentStatName, fValue );
 
 			// Moves 10% of the remaining gap each frame, so the slider eases toward the stat's place
 			// in its range instead of jumping.
-			m_UISlider.value = Mathf.Lerp( m_UISlider.value, (fValue - MinValue) / (MaxValue - MinValue), 0.1f);
+			m_UISlider.value = Mathf.Lerp( m_UISlider.value, fPlace, 0.1f);
 		}
 		else if( m_UISprite != null )
 		{

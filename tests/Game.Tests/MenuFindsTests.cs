@@ -10,12 +10,14 @@ public class MenuFindsTests : HostTestBase
 	const string ToOptions = ToMainMenu + "click Button_Options\nwait 0.2\n";
 
 	/// <summary>
-	/// An object as a scene holds it: its components are all there before it is first switched on.
+	/// An object as a scene holds it: its components are all there, with their inspector values set,
+	/// before it is first switched on.
 	/// </summary>
-	static T Made<T>(GameObject go) where T : Component
+	static T Made<T>(GameObject go, System.Action<T> set = null) where T : Component
 	{
 		go.SetActive(false);
 		T component = go.AddComponent<T>();
+		set?.Invoke(component);
 		go.SetActive(true);
 		return component;
 	}
@@ -45,12 +47,12 @@ public class MenuFindsTests : HostTestBase
 		CStats.SetValue(eKey.INBOX_MESSAGE_COUNT, 7);
 		GameObject inbox = new GameObject("Label_TestInbox");
 		inbox.AddComponent<UILabel>();
-		inbox.SetActive(false);
-		CStatReference stat = inbox.AddComponent<CStatReference>();
-		stat.m_ReferenceStatName = eKey.INBOX_MESSAGE_COUNT;
-		stat.m_Type = eSTAT_TYPES.INTEGER;
-		stat.m_bGetOnlyOnInit = true;
-		inbox.SetActive(true);
+		Made<CStatReference>(inbox, stat =>
+		{
+			stat.m_ReferenceStatName = eKey.INBOX_MESSAGE_COUNT;
+			stat.m_Type = eSTAT_TYPES.INTEGER;
+			stat.m_bGetOnlyOnInit = true;
+		});
 		Assert.Equal("7", inbox.GetComponent<UILabel>().text);
 	}
 
@@ -63,12 +65,12 @@ public class MenuFindsTests : HostTestBase
 		CStats.SetValue(eKey.DESIGNER_MAX_BPS, 110f);
 		GameObject go = new GameObject("Slider_TestSpeed");
 		go.AddComponent<UISlider>();
-		go.SetActive(false);
-		CSliderStatReference slider = go.AddComponent<CSliderStatReference>();
-		slider.m_MinStatName = eKey.DESIGNER_MIN_BPS;
-		slider.m_CurrentStatName = eKey.DESIGNER_BPS;
-		slider.m_MaxStatName = eKey.DESIGNER_MAX_BPS;
-		go.SetActive(true);
+		Made<CSliderStatReference>(go, slider =>
+		{
+			slider.m_MinStatName = eKey.DESIGNER_MIN_BPS;
+			slider.m_CurrentStatName = eKey.DESIGNER_BPS;
+			slider.m_MaxStatName = eKey.DESIGNER_MAX_BPS;
+		});
 		host.Run("frames 60");
 		Assert.Equal(30f, Stat(host, eKey.DESIGNER_BPS));
 		Assert.Equal(0.2f, go.GetComponent<UISlider>().value, 3);
