@@ -526,12 +526,12 @@ public class CTrackManager : MonoBehaviour
                 float audioTime = m_PlaySoundResult.ActingVariation.audio.time;
                 // Fraction of the song already played, from 0 to 1, for the designer slider. For
                 // example, 30 s into a 120 s song gives 0.25.
-                float dur       = audioTime / m_ActiveTrack.m_SongDuration;
+                float playedFraction = audioTime / m_ActiveTrack.m_SongDuration;
 
 				if( IsTrackPlaying() == true )
 				{
 					GetActiveTrack().m_Time += CTimerTools.Instance.GameDeltaTime();
-					CStats.SetValue( eKey.DESIGNER_TrackSlider, dur );
+					CStats.SetValue( eKey.DESIGNER_TrackSlider, playedFraction );
 				}
 				else
 				{
@@ -611,7 +611,7 @@ public class CTrackManager : MonoBehaviour
 			else
 			{
 				float audioTime = m_PlaySoundResult.ActingVariation.audio.time;
-                float dur       = audioTime / m_ActiveTrack.m_SongDuration;
+                float playedFraction = audioTime / m_ActiveTrack.m_SongDuration;
 
 				if( IsTrackPlaying() == true )
 				{
@@ -622,9 +622,9 @@ public class CTrackManager : MonoBehaviour
 					GetActiveTrack().m_Time = audioTime;
 				}
 
-				CStats.SetValue( eKey.DESIGNER_TrackSlider, dur );
+				CStats.SetValue( eKey.DESIGNER_TrackSlider, playedFraction );
 
-				if ( dur >= 1.0f) {
+				if ( playedFraction >= 1.0f) {
 					SongFinished();
 				}
 
@@ -914,13 +914,13 @@ public class CTrackManager : MonoBehaviour
 			offset = 4;
 		}
 
-		bool bPrevState = false;
+		bool bAnyMarkers = false;
 		for(int i=0; i<bMarkers.Length;i++)
 		{
 			if( m_MarkerTrackCounts[ i + offset ] > 0 )
 			{
 				bMarkers[i] = true;
-				bPrevState = true;
+				bAnyMarkers = true;
 			}
 			else
 			{
@@ -930,11 +930,11 @@ public class CTrackManager : MonoBehaviour
 		
 		if(bVertical)
 		{
-			m_bTapZones[1] = bPrevState;
+			m_bTapZones[1] = bAnyMarkers;
 		}
 		else
 		{
-			m_bTapZones[0] = bPrevState;
+			m_bTapZones[0] = bAnyMarkers;
 		}
 		
 		foreach(GameObject obj in pObjs)
@@ -1600,8 +1600,8 @@ public class CTrackManager : MonoBehaviour
 		}
 
 		// Call the Particles
-		int posType = GetParticleTypeFromArg(pEventMarker);
-		Particles(posType, CTrackSeqData.eEventType.Particles, m_ActiveTrack.m_Time);
+		int particleType = GetParticleTypeFromArg(pEventMarker);
+		Particles(particleType, CTrackSeqData.eEventType.Particles, m_ActiveTrack.m_Time);
 	}
 	
 	private IEnumerator AnimEventPlayer01( CTrackSeqData.CEvent pEventMarker )

@@ -1735,11 +1735,11 @@ public class GameManager : MonoBehaviour
     {
         List<CLevelElement> resultList = new List<CLevelElement>();
         // Each call builds a new list, filtered in m_LevelDetails order.
-        foreach (CLevelElement pIter01 in m_LevelDetails)
+        foreach (CLevelElement level in m_LevelDetails)
         {
-            if (pIter01.IsBeat())
+            if (level.IsBeat())
             {
-                resultList.Add(pIter01);
+                resultList.Add(level);
             }
         }
         return resultList;
@@ -1747,11 +1747,11 @@ public class GameManager : MonoBehaviour
     public List<CLevelElement> GetLoseLevels()
     {
         List<CLevelElement> resultList = new List<CLevelElement>();
-        foreach (CLevelElement pIter01 in m_LevelDetails)
+        foreach (CLevelElement level in m_LevelDetails)
         {
-            if (pIter01.IsLost())
+            if (level.IsLost())
             {
-                resultList.Add(pIter01);
+                resultList.Add(level);
             }
         }
         return resultList;
