@@ -262,9 +262,7 @@ public class CHealthMeter : MonoBehaviour
 	
 	public float GetHealth()
 	{
-		float Health = CStats.GetValue(eKey.PERSIST_GAME_Health, 0.0f);
-		
-		return Health;
+		return CStats.GetValue(eKey.PERSIST_GAME_Health, 0.0f);
 	}
 	
 	public float SustainNote()
@@ -272,9 +270,7 @@ public class CHealthMeter : MonoBehaviour
 		float HealthAdj = GameManager.Instance.m_Difficulty.m_HealthGainOnSustainNote;
 		HealthAdj *= m_HealthRegen;	
 		
-		float Health = CStats.Add(eKey.PERSIST_GAME_Health, HealthAdj);
-		
-		return Health;
+		return CStats.Add(eKey.PERSIST_GAME_Health, HealthAdj);
 	}
 	
 	public float MissedNote()
@@ -285,8 +281,7 @@ public class CHealthMeter : MonoBehaviour
 		{
 			m_MissProtection--;
 			
-			float cHealth = CStats.GetValue(eKey.PERSIST_GAME_Health, 0.0f); //return unaided current health
-			return cHealth;
+			return CStats.GetValue(eKey.PERSIST_GAME_Health, 0.0f); //return unaided current health
 		}		
 		
 		float NoteHealthHit = GameManager.Instance.m_Difficulty.m_HealthHitOnMiss;		
@@ -305,9 +300,7 @@ public class CHealthMeter : MonoBehaviour
 			NoteHealthHit = m_bDarkComboPoisonRate;
 		}
 				
-		float Health = HealthHit( NoteHealthHit );		
-
-		return Health;
+		return HealthHit( NoteHealthHit );
 	}
 	
 	public float HealthHit( float baseHealthLoss )

@@ -411,9 +411,7 @@ public class CScoring : MonoBehaviour
 	//------------------------------------
 	public int GetScore()
 	{
-		int Points = CStats.GetValue(eKey.PERSIST_GAME_PlayerScore, 0);
-		
-		return Points;
+		return CStats.GetValue(eKey.PERSIST_GAME_PlayerScore, 0);
 	}
 	
 	public void SetScore( int pts )
@@ -423,9 +421,7 @@ public class CScoring : MonoBehaviour
 	
 	public int AddScore( int adj )
 	{
-		int totalScore = CStats.Add(eKey.PERSIST_GAME_PlayerScore, adj);
-		
-		return totalScore;
+		return CStats.Add(eKey.PERSIST_GAME_PlayerScore, adj);
 	}
 	
 	public void ReduceScore( float reduction )
@@ -486,9 +482,7 @@ public class CScoring : MonoBehaviour
 	
 	public int GetCombo()
 	{
-		int Combo = CStats.GetValue(eKey.PERSIST_GAME_Combo, 0);
-		
-		return Combo;
+		return CStats.GetValue(eKey.PERSIST_GAME_Combo, 0);
 	}
 	
 	

@@ -861,9 +861,7 @@ public class CTrackManager : MonoBehaviour
 		{
 			visibleAlpha = 1.0f;
 		}
-		int finalIndex = (int)index;
-
-		GameObject obj = m_TapZoneObjects [finalIndex] as GameObject;
+		GameObject obj = m_TapZoneObjects [(int)index];
 		if( obj )
 		{
 			SetPanelAlpha(obj, visibleAlpha);

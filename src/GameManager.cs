@@ -1178,7 +1178,7 @@ public class GameManager : MonoBehaviour
         // SustainNote or Reset rearms the flag.
         if ((pct <= 0.25f) && (m_bOnlyPlayHitIfRecoveredSufficientHealth))
         {
-            var result = MasterAudio.PlaySound("InGameFX",1.0f,(float?)1.0f,0,"BETTYGasp",false,false);                        
+            MasterAudio.PlaySound("InGameFX",1.0f,1.0f,0,"BETTYGasp",false,false);                        
             m_bOnlyPlayHitIfRecoveredSufficientHealth = false;
         }
     }
