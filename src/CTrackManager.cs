@@ -100,7 +100,7 @@ public class CTrackManager : MonoBehaviour
 	/// One count per lane, 0-3 horizontal and 4-7 vertical; a marker with m_Track of 8 or more
 	/// would overflow this array in CountMarkersPerTrack.
 	/// </summary>
-	private int[] 					m_MarkerTrackCounts = new int[8];
+	private int[] 					m_MarkerTrackCounts = new int[CTrackSeqData.NUM_LANES];
 
 	// 4x4 grid of trigger to spawn new sequence
 	public Transform[]				m_TriggerPositions;
@@ -1660,7 +1660,7 @@ public class CTrackManager : MonoBehaviour
 	void ActivateTimelineEvents()
 	{
 		// Do the Event markers, which trigger global game events
-		for(int i=0; i<8; i++)
+		for(int i=0; i<CTrackSeqData.NUM_LANES; i++)
 		{
 			// Reads event slots 0-7; each found event has its time moved to now plus the lead-in
 			// before its coroutine starts waiting.
