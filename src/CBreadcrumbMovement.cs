@@ -176,10 +176,10 @@ public class CBreadcrumbMovement : CBaseMarker {
     /// Control points are fractions of the vector to the linked node, e.g. an end of (100, 40)
     /// gives horizontal control points (75, 0) and (25, 0).
     /// </summary>
-    public UnityEngine.Vector2 [] m_HorizontalSnakeCtrlPoints = new UnityEngine.Vector2[] {new Vector2( 0.75f, 0.0f), (Vector2)new Vector3( 0.25f, 0.0f)};
-    public UnityEngine.Vector2 [] m_VerticalSnakeCtrlPoints = new UnityEngine.Vector2[] {new Vector2( 0.15f, 0.15f), (Vector2)new Vector3( 0f, 0.15f)};
-    private Vector2 ctrl01 = (Vector2)new Vector3();
-    private Vector2 ctrl02 = (Vector2)new Vector3();
+    public UnityEngine.Vector2 [] m_HorizontalSnakeCtrlPoints = new UnityEngine.Vector2[] {new Vector2( 0.75f, 0.0f), new Vector2( 0.25f, 0.0f)};
+    public UnityEngine.Vector2 [] m_VerticalSnakeCtrlPoints = new UnityEngine.Vector2[] {new Vector2( 0.15f, 0.15f), new Vector2( 0f, 0.15f)};
+    private Vector2 ctrl01 = new Vector2();
+    private Vector2 ctrl02 = new Vector2();
     private void SetLineColor( UICurvedFilledLine pLine, Color color)
     {
         pLine.color = color;

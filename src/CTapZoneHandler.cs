@@ -55,7 +55,7 @@ public class CTapZoneHandler : MonoBehaviour
 		LayerMask mask = EasyTouch.GetPickableLayer();
 		// Dragging onto a zone re-picks it for that finger, so sliding a finger across zones can
 		// start holds without lifting.
-		if ( Physics.Raycast( ray.origin, ray.direction, out hitInfos, System.Single.MaxValue, (int)mask ) )
+		if ( Physics.Raycast( ray.origin, ray.direction, out hitInfos, System.Single.MaxValue, mask ) )
 		{
 			EasyTouch.SetCurrentPickedObject( gesture.fingerIndex, hitInfos.collider.gameObject );
 			if(hitInfos.collider.gameObject == gameObject)
