@@ -363,8 +363,7 @@ public class CBreadcrumbMovement : CBaseMarker {
     {
         if( Tapped )
         {
-            float fTpStamp = GameManager.Instance.GetTrackManager().GetTimeDelta(m_TrackTime);
-            m_DeltaWhenTapped = fTpStamp;
+            m_DeltaWhenTapped = GameManager.Instance.GetTrackManager().GetTimeDelta(m_TrackTime);
                 
             // kill it in a sec.....
             StartCoroutine("TappedAndDie");

@@ -69,7 +69,7 @@ public class CLipSmackMarker : MonoBehaviour
 				StartCoroutine("CollectedHeart");
 
 				// SFX
-				PlaySoundResult result = MasterAudio.PlaySound("BETTYkiss");
+				MasterAudio.PlaySound("BETTYkiss");
 			}
 		}
 	}

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using static CTrackSeqData;
 using System.Collections.Generic;
 
 public class CSustainMarkerMovement : CBaseMarker
@@ -217,8 +216,7 @@ public class CSustainMarkerMovement : CBaseMarker
 		
 		// Missed once the tail passes the kill zone; m_bIsInPlay keeps this from rating and
 		// counting the miss again on later frames.
-		float curr = posEnd.x;
-		if(curr > GameManager.Instance.GetTrackManager().m_KillZonePositionX && m_bIsInPlay)
+		if(posEnd.x > GameManager.Instance.GetTrackManager().m_KillZonePositionX && m_bIsInPlay)
 		{
 			Missed();
 		}
