@@ -272,18 +272,18 @@ public class CBreadcrumbMovement : CBaseMarker {
         // set the data into the manager
         float fTapDeviation = Mathf.Abs(m_DeltaWhenTapped);
         string msg = "(MISS)";
-        string tada = "(PERFECT)";
+        string timing = "(PERFECT)";
 
         // Negative delta is early (QUICK), positive late (SLOW), zero PERFECT; these only feed the
         // debug text.
         if ( m_DeltaWhenTapped < 0)
         {
             // quick tap
-            tada = "(QUICK)";
+            timing = "(QUICK)";
         }
         else if ( m_DeltaWhenTapped > 0)
         {
-            tada = "(SLOW)";
+            timing = "(SLOW)";
         }
 
         if ( Tapped )
@@ -335,7 +335,7 @@ public class CBreadcrumbMovement : CBaseMarker {
         }
         
         // debug only... update the last deviation
-        CStats.SetValue(eKey.DEBUG_LastTapRate, m_DeltaWhenTapped.ToString("N2")+msg+tada);
+        CStats.SetValue(eKey.DEBUG_LastTapRate, m_DeltaWhenTapped.ToString("N2")+msg+timing);
     }
 
     private void Missed()
@@ -464,10 +464,10 @@ public class CBreadcrumbMovement : CBaseMarker {
         }
 
         // set this flag if its within range
-        float fLargure = m_ActiveTrack.m_SloppySeconds;
+        float fSloppySeconds = m_ActiveTrack.m_SloppySeconds;
         // Inside the tolerance the note keeps its present color and is flagged in the zone;
         // outside it is recolored.
-        if ( Mathf.Abs(fHTimeDelta) <= fLargure) // larger than soem visual value...
+        if ( Mathf.Abs(fHTimeDelta) <= fSloppySeconds) // larger than soem visual value...
         {
             m_bInTheZone = true;
             zoneScale = m_ZoneScale;
@@ -493,10 +493,10 @@ public class CBreadcrumbMovement : CBaseMarker {
         {
             // Low two bits of the link id pick one of the first four trail colors, e.g. link id 6
             // gives color 2.
-            int derivedJam = m_LinkId & 0x03;
+            int colorIndex = m_LinkId & 0x03;
             // colorize it sons....
-            SetSpriteColor(m_Sprites[0],m_TrailColors[derivedJam]);
-            SetLineColor(m_CurvedLine,m_TrailColors[derivedJam]);
+            SetSpriteColor(m_Sprites[0],m_TrailColors[colorIndex]);
+            SetLineColor(m_CurvedLine,m_TrailColors[colorIndex]);
         }
         else
         {
@@ -539,8 +539,8 @@ public class CBreadcrumbMovement : CBaseMarker {
         SetLabelDeltaTime(m_DeltaTime);
         
         // set this flag if its within range
-        float fLargure = m_ActiveTrack.m_SloppySeconds;
-        if ( Mathf.Abs(m_DeltaTime) <= fLargure) // larger than some visual value...
+        float fSloppySeconds = m_ActiveTrack.m_SloppySeconds;
+        if ( Mathf.Abs(m_DeltaTime) <= fSloppySeconds) // larger than some visual value...
         {
             m_bInTheZone = true;
             zoneScale = m_ZoneScale;

@@ -49,9 +49,9 @@ public class CEnvironmentConfig : MonoBehaviour
 		foreach (string envModel in GameManager.Instance.m_LevelBeingPlayed.m_ScenePrefabsRes)
 		{
 			Debug.Log("Loading Res:" + envModel);
-			GameObject obj = Instantiate(Resources.Load (envModel, typeof(GameObject))) as GameObject;
-			m_SceneListToDestroy.Add(obj);
-			obj.transform.parent = gameObject.transform;
+			GameObject sceneObject = Instantiate(Resources.Load (envModel, typeof(GameObject))) as GameObject;
+			m_SceneListToDestroy.Add(sceneObject);
+			sceneObject.transform.parent = gameObject.transform;
 		}
 
 		if (m_PostProcessGrey)

@@ -134,14 +134,14 @@ public class CPlayerConfig : MonoBehaviour
 		m_PositionOccupied = 0;
 		CLevelElement pLevelInfo = GameManager.Instance.m_LevelBeingPlayed;
 		
-		foreach (CPlayerDefinition loopObj in pLevelInfo.m_PlayerDefinitions)
+		foreach (CPlayerDefinition playerDef in pLevelInfo.m_PlayerDefinitions)
 		{
 
-			if(loopObj)
+			if(playerDef)
 			{
 				// Each definition picks its own slot. A null entry still takes up the next slot.
-				m_PositionOccupied = loopObj.m_PositionOccupied;
-				AddPlayerToScene(pLevelInfo, loopObj);
+				m_PositionOccupied = playerDef.m_PositionOccupied;
+				AddPlayerToScene(pLevelInfo, playerDef);
 			}
 			else
 			{

@@ -24,7 +24,7 @@ public class CStageSelectButton : MonoBehaviour
 	public UILabel m_HighScore;
 	public UILabel m_YourBestRank;
 	public UIButton[] m_DifficultyButtons;
-	bool m_bOneTypeInit;
+	bool m_bOneTimeInit;
 	public CInAppPurchase m_IAPTag;
 	public UIWidget m_LevelAvailableWidget;
 	public UIWidget m_LevelNeedsPurchashingWidget;
@@ -85,9 +85,9 @@ public class CStageSelectButton : MonoBehaviour
 	{
 		// The rest pose is captured once, on first init, and each later init snaps the button back
 		// to it.
-		if (!m_bOneTypeInit)
+		if (!m_bOneTimeInit)
 		{
-			m_bOneTypeInit = true;
+			m_bOneTimeInit = true;
 			m_OriginalRotation = gameObject.transform.localRotation;
 			m_OriginalPosition = gameObject.transform.localPosition;
 		}

@@ -118,7 +118,7 @@ public class CSustainMarkerMovement : CBaseMarker
 	
 	private void TimePositionNote()
 	{
-		Vector3 sizeDelta = m_NormalScale;
+		Vector3 destinationScale = m_NormalScale;
 
 		float xScale = 1.0f;
 
@@ -135,7 +135,7 @@ public class CSustainMarkerMovement : CBaseMarker
 			{
 				m_TimeInTheZoneHeld += CTimerTools.Instance.GameDeltaTime();
 				pos.x = zoneX;
-				sizeDelta = m_ZoneScale;
+				destinationScale = m_ZoneScale;
 				xScale = 1;
 				Debug.Log("HOLD: " + m_TimeInTheZoneHeld + "/" + m_SustainTime);
 				GameManager.Instance.SustainNote();
@@ -143,7 +143,7 @@ public class CSustainMarkerMovement : CBaseMarker
 			else
 			{
 				m_bInTheZone = false;
-				sizeDelta = m_NormalScale;
+				destinationScale = m_NormalScale;
 			}
 			
 			// Completion is judged on m_TimeInTheZone (time within the timing window), not on
@@ -194,17 +194,17 @@ public class CSustainMarkerMovement : CBaseMarker
 		if(delta < 0 && delta > -m_ActiveTrack.m_SloppySeconds)
 		{
 			m_bInTheZone = true;
-			sizeDelta = m_ZoneScale;
+			destinationScale = m_ZoneScale;
 		}
 		else if(delta > 0 && delta <= (m_SustainTime + m_ActiveTrack.m_SloppySeconds))
 		{
 			m_bInTheZone = true;
-			sizeDelta = m_ZoneScale;
+			destinationScale = m_ZoneScale;
 		}
 		else
 		{
 			m_bInTheZone = false;
-			sizeDelta = m_NormalScale;
+			destinationScale = m_NormalScale;
 		}
 		
 		if(m_bInTheZone)
@@ -212,7 +212,7 @@ public class CSustainMarkerMovement : CBaseMarker
 			m_TimeInTheZone += CTimerTools.Instance.GameDeltaTime();
 		}
 		
-		transform.localScale = Vector3.Lerp(transform.localScale, sizeDelta, 0.1f);
+		transform.localScale = Vector3.Lerp(transform.localScale, destinationScale, 0.1f);
 		
 		// Missed once the tail passes the kill zone; m_bIsInPlay keeps this from rating and
 		// counting the miss again on later frames.
