@@ -25,7 +25,7 @@ public class CMarkers : CBaseMarker
 	
 	public void RestartMarker(Transform xForm, float time)
 	{
-		m_State = 0;
+		m_State = eState.ZOOM_IN;
 		// The step assumes 30 updates per second, so a 1 second zoom advances m_Time by 1/30 each
 		// frame and takes 30 frames.
 		m_TimeDelta = 1.0f / (m_ZoomTimeInSeconds * 30.0f);
