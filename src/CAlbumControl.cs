@@ -330,7 +330,7 @@ public class CAlbumControl : MonoBehaviour {
 			m_CardPreviewer.m_UnlockRequirements.enabled = true;
 			m_CardPreviewer.m_UnlockDetails.enabled = true;
 			// A locked card is expected to have an achievement; a null m_Achievement here throws.
-			m_CardPreviewer.m_UnlockDetails.text = (string) pCardDisplay.m_pCard.m_Achievement.m_Description;
+			m_CardPreviewer.m_UnlockDetails.text = pCardDisplay.m_pCard.m_Achievement.m_Description;
 			m_CardPreviewer.GetComponent<UIWidget>().alpha = 1.0f;
 		}		
 	}

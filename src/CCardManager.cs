@@ -131,8 +131,7 @@ public class CCardManager : MonoBehaviour {
 
 		for( int i = 0; i < m_AllCards.Length; i++ )
 		{
-			string cCardCount = m_AllCards[i].m_Count.ToString()+",";
-			cCards.Append( cCardCount );
+			cCards.Append( m_AllCards[i].m_Count.ToString()+"," );
 		}				
 		PlayerPrefs.SetString( "bbdc.cards", cCards.ToString() );
 		
@@ -151,8 +150,7 @@ public class CCardManager : MonoBehaviour {
 				}
 				else
 				{
-					string c = card.m_Achievement.m_Id.ToString()+",";
-					cCards2.Append(c);
+					cCards2.Append(card.m_Achievement.m_Id.ToString()+",");
 				}
 			}
 			
@@ -220,7 +218,7 @@ public class CCardManager : MonoBehaviour {
 		//if we have 5 or more copies of the same card we get it's val02
 		if (pCard.m_Count >= 5) 
 		{
-			val = (float)pCard.m_Val02;
+			val = pCard.m_Val02;
 		}
 		
 		
@@ -1233,8 +1231,7 @@ public class CCardManager : MonoBehaviour {
 	public CCard PlayHealthChunk()
 	{
 		
-		CCard c = GetUnPlayed(CCard.eType.HEALTH, CCard.eAbility.HEALTH_CHUNK);
-		return c;
+		return GetUnPlayed(CCard.eType.HEALTH, CCard.eAbility.HEALTH_CHUNK);
 	}	
 	
 		
@@ -1255,8 +1252,7 @@ public class CCardManager : MonoBehaviour {
 	public CCard PlayBoopCoinBonus()
 	{
 		
-		CCard c = GetUnPlayed(CCard.eType.COIN, CCard.eAbility.COIN_BOOP_COINS);
-		return c;
+		return GetUnPlayed(CCard.eType.COIN, CCard.eAbility.COIN_BOOP_COINS);
 	}
 	
 	public bool DeckHasLifeCoin()
@@ -1272,7 +1268,6 @@ public class CCardManager : MonoBehaviour {
 	public CCard PlayLifeCoin()
 	{
 		
-		CCard c = GetUnPlayed(CCard.eType.COIN, CCard.eAbility.COIN_LIFE_COINS);
-		return c;
+		return GetUnPlayed(CCard.eType.COIN, CCard.eAbility.COIN_LIFE_COINS);
 	}
 }
