@@ -287,9 +287,9 @@ public class CCardCollection : MonoBehaviour
 			
 			if( card != null )
 			{
-				UnityEngine.GameObject prefab = null;
-				prefab = (UnityEngine.GameObject)UnityEngine.Object.Instantiate( m_CardIconBasePrefab );
-				CCardDisplay cardDisplay = prefab.GetComponent<CCardDisplay>();
+				UnityEngine.GameObject cardIcon = null;
+				cardIcon = (UnityEngine.GameObject)UnityEngine.Object.Instantiate( m_CardIconBasePrefab );
+				CCardDisplay cardDisplay = cardIcon.GetComponent<CCardDisplay>();
 				if( cardDisplay )
 				{
 					cardDisplay.Setup( card, iOrder );
@@ -297,22 +297,22 @@ public class CCardCollection : MonoBehaviour
 				
 				if( m_GridContainer  )
 				{
-					prefab.transform.parent = m_GridContainer.transform;
+					cardIcon.transform.parent = m_GridContainer.transform;
 				}
 				else
 				if( m_MultiContainers != null )
 				{
 					// Each card takes the next container, so m_MultiContainers needs at least as
 					// many entries as there are cards on the page.
-					prefab.transform.parent = m_MultiContainers[iMultiCounter].transform;
+					cardIcon.transform.parent = m_MultiContainers[iMultiCounter].transform;
 					iMultiCounter++;
 				}
-				prefab.transform.localPosition = new UnityEngine.Vector3( 0, 0, 0 );
-				prefab.transform.localScale = m_Scale; 
+				cardIcon.transform.localPosition = new UnityEngine.Vector3( 0, 0, 0 );
+				cardIcon.transform.localScale = m_Scale; 
 				
-				CSetCardDisplayDetails xCardSetDisplayDetails = prefab.GetComponentInChildren<CSetCardDisplayDetails>();
+				CSetCardDisplayDetails xCardSetDisplayDetails = cardIcon.GetComponentInChildren<CSetCardDisplayDetails>();
 				
-				m_CardList.Add( prefab );
+				m_CardList.Add( cardIcon );
 			}
 			
 			iOrder++;

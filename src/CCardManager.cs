@@ -79,14 +79,14 @@ public class CCardManager : MonoBehaviour {
 		{
 			Debug.Log(ccards);
 			char[] separator = new char[] { ',' };
-			string[] idCards = ccards.Split( separator, StringSplitOptions.RemoveEmptyEntries );
+			string[] cardCounts = ccards.Split( separator, StringSplitOptions.RemoveEmptyEntries );
 
-			for( int i = 0; i < idCards.Length; i++ )
+			for( int i = 0; i < cardCounts.Length; i++ )
 			{
-				int idCard = System.Convert.ToInt32(idCards[i]);
-				if (idCard > 0)
+				int count = System.Convert.ToInt32(cardCounts[i]);
+				if (count > 0)
 				{
-					m_AllCards[i].m_Count = idCard;
+					m_AllCards[i].m_Count = count;
 				}
 			}
 			
@@ -106,16 +106,16 @@ public class CCardManager : MonoBehaviour {
 				char[] separator = new char[] { ',' };
 				string[] idCards = decktags.Split( separator, StringSplitOptions.RemoveEmptyEntries );
 				
-				for (int idCard = 0; idCard < idCards.Length; idCard++)
+				for (int slot = 0; slot < idCards.Length; slot++)
 				{
-					int cardid = System.Convert.ToInt32(idCards[idCard]);
+					int cardid = System.Convert.ToInt32(idCards[slot]);
 					if (cardid == -1)
 					{
-						thisDeck.m_CardPrefabs[idCard] = m_EmptySlotCard;	
+						thisDeck.m_CardPrefabs[slot] = m_EmptySlotCard;	
 					}
 					else
 					{
-						thisDeck.m_CardPrefabs[idCard] = m_AllCards[cardid-1];
+						thisDeck.m_CardPrefabs[slot] = m_AllCards[cardid-1];
 					}
 				}
 				
@@ -376,7 +376,7 @@ public class CCardManager : MonoBehaviour {
 		{
 			CDeck d = m_Decks[i];
 			
-			string topcard = string.Empty;
+			string signature = string.Empty;
 			for (int c = 0; c < d.m_CardPrefabs.Count; c++)
 			{
 					CCard card = d.m_CardPrefabs[c];
@@ -385,21 +385,21 @@ public class CCardManager : MonoBehaviour {
 						continue; //this ignores empty slot decks
 					}
 					
-					topcard += card.m_CardName;
+					signature += card.m_CardName;
 			}
 			// ensure that empty slot decks do not count
-			if (topcard != string.Empty)
+			if (signature != string.Empty)
 			{
 				for (int c = 0; c < i; c++)
 				{
-					if (deckSignatures[c] == topcard)
+					if (deckSignatures[c] == signature)
 					{
 							//an identical deck found... fire achievement
 						CStats.SetValue(eKey.BOOL_DuplicateDecks, true);
 					}
 				}
 			}
-			deckSignatures[i] = topcard;
+			deckSignatures[i] = signature;
 		}
 	}
 	public void SetCardToActiveDeck(CCard pCard, int slot)

@@ -232,9 +232,9 @@ public class CPrizeManager : MonoBehaviour
 			return;
 		}
 
-		ePrize val = m_WinningPrizes[m_PrizeNotificationIndex];
+		ePrize prize = m_WinningPrizes[m_PrizeNotificationIndex];
 
-		switch(val)
+		switch(prize)
 		{
 		case ePrize.PRIZE_JADE_CARD_PACK:
 			OfferCardPackAward(IAPManager.Instance.m_CardPackId_Jade);

@@ -60,9 +60,9 @@ public class CSetCardDisplayDetails : MonoBehaviour
 		Debug.Log("CSetCardDisplayDetails::SetCardProperties");
 		// Looks the details widget up by name, so the scene object must be called exactly
 		// "Widget_CardDetails" or nothing is filled in.
-		GameObject someObj = GameObject.Find("Widget_CardDetails");
-		if(someObj)
-		{	CSetCardDisplayDetails pDetailDisplay = someObj.GetComponent<CSetCardDisplayDetails>();
+		GameObject detailsObj = GameObject.Find("Widget_CardDetails");
+		if(detailsObj)
+		{	CSetCardDisplayDetails pDetailDisplay = detailsObj.GetComponent<CSetCardDisplayDetails>();
 			if(pDetailDisplay)
 			{	pDetailDisplay.SetInfoFromCard(m_AlbumControl.m_pCard);
 			}
