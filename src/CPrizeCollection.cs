@@ -1,15 +1,7 @@
-using System;
-
-
 using UnityEngine;
 
 public class CPrizeCollection : MonoBehaviour
 {
-
-	public CPrizeCollection()
-	{
-	}
-
 	/// <summary>
 	/// Button handler on a prize popup: it asks the manager for the next popup, then destroys its
 	/// own popup object.
@@ -20,7 +12,7 @@ public class CPrizeCollection : MonoBehaviour
 
 		CPrizeManager.Instance.ShowPrizeNotification();
 
-		UnityEngine.Object.Destroy(this.gameObject);
+		Destroy(gameObject);
 	}
 
 	/// <summary>
@@ -32,7 +24,7 @@ public class CPrizeCollection : MonoBehaviour
 
 		CPrizeManager.Instance.ScratchCardPrize();
 
-		UnityEngine.Object.Destroy(this.gameObject);
+		Destroy(gameObject);
 	}
 
 }
