@@ -79,14 +79,14 @@ public class CCardManager : MonoBehaviour {
 		{
 			Debug.Log(ccards);
 			char[] separator = new char[] { ',' };
-			string[] idCards = ccards.Split( separator, StringSplitOptions.RemoveEmptyEntries );
+			string[] cardCounts = ccards.Split( separator, StringSplitOptions.RemoveEmptyEntries );
 
-			for( int i = 0; i < idCards.Length; i++ )
+			for( int i = 0; i < cardCounts.Length; i++ )
 			{
-				int idCard = System.Convert.ToInt32(idCards[i]);
-				if (idCard > 0)
+				int count = System.Convert.ToInt32(cardCounts[i]);
+				if (count > 0)
 				{
-					m_AllCards[i].m_Count = idCard;
+					m_AllCards[i].m_Count = count;
 				}
 			}
 			
@@ -106,16 +106,16 @@ public class CCardManager : MonoBehaviour {
 				char[] separator = new char[] { ',' };
 				string[] idCards = decktags.Split( separator, StringSplitOptions.RemoveEmptyEntries );
 				
-				for (int idCard = 0; idCard < idCards.Length; idCard++)
+				for (int slot = 0; slot < idCards.Length; slot++)
 				{
-					int cardid = System.Convert.ToInt32(idCards[idCard]);
+					int cardid = System.Convert.ToInt32(idCards[slot]);
 					if (cardid == -1)
 					{
-						thisDeck.m_CardPrefabs[idCard] = m_EmptySlotCard;	
+						thisDeck.m_CardPrefabs[slot] = m_EmptySlotCard;	
 					}
 					else
 					{
-						thisDeck.m_CardPrefabs[idCard] = m_AllCards[cardid-1];
+						thisDeck.m_CardPrefabs[slot] = m_AllCards[cardid-1];
 					}
 				}
 				
@@ -131,8 +131,7 @@ public class CCardManager : MonoBehaviour {
 
 		for( int i = 0; i < m_AllCards.Length; i++ )
 		{
-			string cCardCount = m_AllCards[i].m_Count.ToString()+",";
-			cCards.Append( cCardCount );
+			cCards.Append( m_AllCards[i].m_Count.ToString()+"," );
 		}				
 		PlayerPrefs.SetString( "bbdc.cards", cCards.ToString() );
 		
@@ -151,8 +150,7 @@ public class CCardManager : MonoBehaviour {
 				}
 				else
 				{
-					string c = card.m_Achievement.m_Id.ToString()+",";
-					cCards2.Append(c);
+					cCards2.Append(card.m_Achievement.m_Id.ToString()+",");
 				}
 			}
 			
@@ -220,7 +218,7 @@ public class CCardManager : MonoBehaviour {
 		//if we have 5 or more copies of the same card we get it's val02
 		if (pCard.m_Count >= 5) 
 		{
-			val = (float)pCard.m_Val02;
+			val = pCard.m_Val02;
 		}
 		
 		
@@ -378,7 +376,7 @@ public class CCardManager : MonoBehaviour {
 		{
 			CDeck d = m_Decks[i];
 			
-			string topcard = string.Empty;
+			string signature = string.Empty;
 			for (int c = 0; c < d.m_CardPrefabs.Count; c++)
 			{
 					CCard card = d.m_CardPrefabs[c];
@@ -387,21 +385,21 @@ public class CCardManager : MonoBehaviour {
 						continue; //this ignores empty slot decks
 					}
 					
-					topcard += card.m_CardName;
+					signature += card.m_CardName;
 			}
 			// ensure that empty slot decks do not count
-			if (topcard != string.Empty)
+			if (signature != string.Empty)
 			{
 				for (int c = 0; c < i; c++)
 				{
-					if (deckSignatures[c] == topcard)
+					if (deckSignatures[c] == signature)
 					{
 							//an identical deck found... fire achievement
 						CStats.SetValue(eKey.BOOL_DuplicateDecks, true);
 					}
 				}
 			}
-			deckSignatures[i] = topcard;
+			deckSignatures[i] = signature;
 		}
 	}
 	public void SetCardToActiveDeck(CCard pCard, int slot)
@@ -1233,8 +1231,7 @@ public class CCardManager : MonoBehaviour {
 	public CCard PlayHealthChunk()
 	{
 		
-		CCard c = GetUnPlayed(CCard.eType.HEALTH, CCard.eAbility.HEALTH_CHUNK);
-		return c;
+		return GetUnPlayed(CCard.eType.HEALTH, CCard.eAbility.HEALTH_CHUNK);
 	}	
 	
 		
@@ -1255,8 +1252,7 @@ public class CCardManager : MonoBehaviour {
 	public CCard PlayBoopCoinBonus()
 	{
 		
-		CCard c = GetUnPlayed(CCard.eType.COIN, CCard.eAbility.COIN_BOOP_COINS);
-		return c;
+		return GetUnPlayed(CCard.eType.COIN, CCard.eAbility.COIN_BOOP_COINS);
 	}
 	
 	public bool DeckHasLifeCoin()
@@ -1272,7 +1268,6 @@ public class CCardManager : MonoBehaviour {
 	public CCard PlayLifeCoin()
 	{
 		
-		CCard c = GetUnPlayed(CCard.eType.COIN, CCard.eAbility.COIN_LIFE_COINS);
-		return c;
+		return GetUnPlayed(CCard.eType.COIN, CCard.eAbility.COIN_LIFE_COINS);
 	}
 }
