@@ -33,9 +33,9 @@ public class CScreenCompletionStats : MonoBehaviour
 		// it.
 		GameManager.Instance.m_LevelBeingPlayed.RankScores((int)(scoreCount+scoreAdj));
 
-        m_BonusPts = (float) CScoring.Instance.m_TotalBonusPoints;
-        m_BonusCoin = (float) CScoring.Instance.m_TotalBonusCoins;
-        m_RankCoin = (float) CScoring.Instance.m_RankBonusCoins;
+        m_BonusPts = CScoring.Instance.m_TotalBonusPoints;
+        m_BonusCoin = CScoring.Instance.m_TotalBonusCoins;
+        m_RankCoin = CScoring.Instance.m_RankBonusCoins;
 
         SetUIValues();
 		

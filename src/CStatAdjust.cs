@@ -25,7 +25,7 @@ public class CStatAdjust : MonoBehaviour
 			break;
 		case eSTAT_TYPES.REAL_NUMBER:
 			float fVal = CStats.GetValue( m_ReferenceStatName, -1f);
-			fVal += (float)m_Adjustment;
+			fVal += m_Adjustment;
 			CStats.SetValue( m_ReferenceStatName, fVal);				
 			break;
 		case eSTAT_TYPES.STRING:

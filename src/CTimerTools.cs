@@ -61,14 +61,12 @@ public class CTimerTools : MonoBehaviour
 	/////////////////////////////////////////////////////////
 	public	float GetDeltaTime()
 	{
-		float fReturn 							= Time.deltaTime;
-		return	fReturn;
+		return	Time.deltaTime;
 	}
 
 	public	float GameTimeScale()
 	{
-		float fReturn 							= Time.timeScale;
-		return	fReturn;
+		return	Time.timeScale;
 	}
 	
 	public	float GameDeltaTime()
@@ -87,8 +85,7 @@ public class CTimerTools : MonoBehaviour
 	public	float MenusDeltaTime()
 	{
 		// Reads the engine delta directly rather than the timed component.
-		float fReturn 							= Time.deltaTime;
-		return	fReturn;
+		return	Time.deltaTime;
 	}
 
 	public	void PauseGameGroup()

@@ -70,7 +70,7 @@ public class ParseManager : MonoBehaviour
         // Extra user fields are set by key, as with any Parse object, before sign-up sends them.
         user[ "phone" ] = "555-000-0000";
 
-        var Task = user.SignUpAsync().ContinueWith( t =>
+        user.SignUpAsync().ContinueWith( t =>
         {
             // Each inner exception is read as a Parse exception to log its message and code.
             if( t.IsFaulted || t.IsCanceled )
