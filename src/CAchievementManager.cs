@@ -511,19 +511,19 @@ public class CAchievementManager : MonoBehaviour
         for ( int i=0; i < 20; i++)
         {
             // for all the Achievements .....
-            CAchievement TestStage = m_Achievements[m_Index];
+            CAchievement TestAchievement = m_Achievements[m_Index];
             
             // game loop efficiency - keep this lowww
 
 
-            if ( TestStage  )
+            if ( TestAchievement  )
             {
                 // get the achievement being evaluated and increment the index
-                if( !TestStage.IsCompleted()
-                   && TestCompletionState(TestStage)  )
+                if( !TestAchievement.IsCompleted()
+                   && TestCompletionState(TestAchievement)  )
                 {
                     // queue if complete
-                    m_Notifications.Enqueue(TestStage);
+                    m_Notifications.Enqueue(TestAchievement);
                 }        
             }
             

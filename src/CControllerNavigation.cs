@@ -55,11 +55,11 @@ public class CControllerNavigation : MonoBehaviour
 
 	void Select()
 	{
-		CSwitchPanelAdditiveScene obj =m_Buttons[m_Cursor].GetComponent<CSwitchPanelAdditiveScene>();
-		if( obj )
+		CSwitchPanelAdditiveScene pSwitch =m_Buttons[m_Cursor].GetComponent<CSwitchPanelAdditiveScene>();
+		if( pSwitch )
 		{
 			Debug.Log("Select:"+m_Buttons[m_Cursor]);
-			obj.SendMessage ("OnClick");
+			pSwitch.SendMessage ("OnClick");
 		}
 	}
 
@@ -67,11 +67,11 @@ public class CControllerNavigation : MonoBehaviour
 	{
 		if( m_CancelButton )
 		{
-			CSwitchPanelAdditiveScene obj=m_CancelButton.GetComponent<CSwitchPanelAdditiveScene>();
-			if( obj )
+			CSwitchPanelAdditiveScene pSwitch=m_CancelButton.GetComponent<CSwitchPanelAdditiveScene>();
+			if( pSwitch )
 			{
 				Debug.Log("Cancel:"+m_CancelButton);
-				obj.SendMessage ("OnClick");
+				pSwitch.SendMessage ("OnClick");
 			}
 		}
 	}

@@ -154,8 +154,8 @@ public class CStatReference : MonoBehaviour
 			// Digit sprite i shows the i-th character from the right. With the text "42" and three
 			// sprites, sprite 0 shows 2, sprite 1 shows 4, and sprite 2 is padded with
 			// m_SpriteNames[0].
-			string sTi =  GetStringFromStatRefererence();
-			int nLast = sTi.Length-1;
+			string sText =  GetStringFromStatRefererence();
+			int nLast = sText.Length-1;
 			for( int i=0; i<m_SpriteDigits.Length; i++ )
 			{	
 				int nIdx = nLast-i;
@@ -163,7 +163,7 @@ public class CStatReference : MonoBehaviour
 				{
 					// Every character must be a digit 0 to 9, and m_SpriteNames needs an entry for
 					// each, so a prefix, a sign or a decimal point cannot be parsed here.
-					int d = int.Parse( sTi.Substring( nIdx, 1 ) );
+					int d = int.Parse( sText.Substring( nIdx, 1 ) );
 					UISprite s=m_SpriteDigits[i];
 					if( s != null )
 					{
