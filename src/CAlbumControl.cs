@@ -680,7 +680,6 @@ public class CAlbumControl : MonoBehaviour {
 					{
 						DestroyImmediate(m_CardIcon.mainTexture,true);
 					}
-					m_CardIcon.mainTexture = m_CardBackDefault;
 					m_CardIcon.mainTexture = imgTexture;
 				}
 				
